@@ -1,0 +1,49 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class WhaleControl : MonoBehaviour {
+
+	public Animator whale;
+	private AudioSource audioSource;
+	public AudioClip clip;
+
+	public WhaleControl()
+	{
+		
+	}
+
+	// Use this for initialization
+	void Start()
+	{
+		audioSource = Global.SFX;
+	}
+
+	public void Whale()
+	{
+		// Gated on the BGM flag, not the SFX flag, even though it goes through the shared SFX
+		// source.
+		if(Global.isBGM)
+		{
+			audioSource.PlayOneShot(SoundManager.audioResource[9]);
+		}	
+	}
+
+	/// <summary>
+	/// Waits 5 to 10 seconds, then sets a random Swim state 0 to 6 and resets it to 999 one second
+	/// later.
+	/// </summary>
+	public IEnumerator NextAnimation()
+	{
+		yield return new WaitForSeconds(Random.Range(5.0f, 10.0f));
+		whale.SetInteger("Swim", Random.Range(0, 7));
+		StartCoroutine(WhaleAnimation());
+		yield return null;
+	}
+
+	IEnumerator WhaleAnimation()
+	{
+		yield return new WaitForSeconds(1);
+		whale.SetInteger("Swim", 999);
+	}
+}
