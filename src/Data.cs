@@ -401,7 +401,7 @@ public class Data{
 		// is kept when chapters are added.
 		if(zero<Global.chapterLevelCount.Length){
 			for(int i=zero; i < Global.chapterLevelCount.Length; i++){
-				pData.AddChapter(Global.chapterLevelCount[i]);
+				pData.AddChapter(Global.chapterLevelCount[i], 0);
 			}
 		}
 		//No.2(if not zero) ~

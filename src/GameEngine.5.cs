@@ -325,11 +325,11 @@ public partial class GameEngine : MonoBehaviour
             }
             if (Global.LevelType == 0)
             {
-                Global.FirebaseLog("Goods", "Stage_Hint", "Chapter: " + this.getStageString());
+                Global.FirebaseLog("Goods", "Stage_Hint", "Chapter: " + getStageString());
             }
             else if (Global.LevelType == 1)
             {
-                Global.FirebaseLog("Goods", "Stage_Hint", "ChallengeChapter: " + this.getStageString());
+                Global.FirebaseLog("Goods", "Stage_Hint", "ChallengeChapter: " + getStageString());
             }
             this.bDraw = true;
             this.bHintOn = true;

@@ -351,7 +351,7 @@ public class MainScene : MonoBehaviour
         Global.LevelType = 0;
         Global.selectedChapter = 1;
         Global.selectedLevel = 1;
-        Global.activeLevel = Level_IO.LoadLevel_Game("1_1");
+        Global.activeLevel = (Level_EX)Level_IO.LoadLevel_Game("1_1");
         // Terrain index is zero-based, so the tutorial in chapter 1 uses terrain 0.
         Global.activeLevel.nTerrain = Global.selectedChapter - 1;
         Global.sCurrentFile = "1_1";

@@ -78,7 +78,7 @@ public class Tutorial : MonoBehaviour
     {
         // Tutorials run only in this mode, level type 0, and while GameEngine.bTutorial is set.
         // Otherwise nothing is shown or activated.
-        if (Global.nMode == EMode.EArcher && Global.LevelType == 0 && GameEngine.bTutorial)
+        if (Global.nMode == Global.Mode.Game && Global.LevelType == 0 && GameEngine.bTutorial)
         {
             // Chapter 1 levels 1 to 3 use the animated guide; every other level uses the help
             // panel. Levels not listed below get the panel with whatever image and text it already

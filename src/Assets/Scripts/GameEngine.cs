@@ -9,8 +9,6 @@ using Assets.Scripts;
 using Com.LuisPedroFonseca.ProCamera2D;
 using System.Runtime.Serialization.Json;
 
-namespace Assets.Scripts
-{
 	public partial class GameEngine : MonoBehaviour
 	{
         /// <summary>
@@ -1003,4 +1001,3 @@ namespace Assets.Scripts
             }
         }
     }
-}

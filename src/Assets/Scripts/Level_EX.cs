@@ -9,8 +9,8 @@ namespace Assets.Scripts{
     /// </summary>
     public class Level_EX
     {
-        public int width { get; private set; }
-        public int height { get; private set; }
+        public int width { get; set; }
+        public int height { get; set; }
         public List<Column> layout = new List<Column>();
         /// <summary>
         /// Twelve ink slots; Init sets each to 3 and marks it active.

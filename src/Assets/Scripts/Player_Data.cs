@@ -692,9 +692,9 @@ namespace Assets.Scripts
 				if (challengeData == null)
 				{
 					challengeData = new List<ChapterData>();
-					for (int i = 0; i < Assets.Scripts.Global.challengeLevelCount.Length; i++)
+					for (int i = 0; i < Global.challengeLevelCount.Length; i++)
 					{
-						challengeData.Add(new ChapterData(Assets.Scripts.Global.challengeLevelCount[i]));
+						challengeData.Add(new ChapterData(Global.challengeLevelCount[i]));
 					}
 				}
 				return challengeData.Count;

@@ -1,0 +1,131 @@
+// Stand-in for NGUI's widgets (UIRect, UIWidget, UISprite, UI2DSprite, UILabel, UIPanel, UIFont, NGUIText):
+// they hold text, sprite name, colour, alpha, size and fill; nothing is drawn. (The values live in private
+// fields that are not marked serialized, so the placeholder rule does not fill a label's font or a sprite.)
+using UnityEngine;
+
+public static class NGUIText
+{
+	public enum Alignment { Automatic, Left, Center, Right, Justified }
+}
+
+// A bitmap font asset; only passed around and assigned to labels.
+public class UIFont : MonoBehaviour
+{
+}
+
+public class UIRect : MonoBehaviour
+{
+	float mAlpha = 1f;
+
+	public virtual float alpha
+	{
+		get { return mAlpha; }
+		set { mAlpha = Mathf.Clamp01(value); }
+	}
+}
+
+public class UIWidget : UIRect
+{
+	Color mColor = Color.white;
+	int mWidth = 100;
+	int mHeight = 100;
+
+	public Color color
+	{
+		get { return mColor; }
+		set { mColor = value; }
+	}
+
+	// A widget's alpha is its colour's alpha.
+	public override float alpha
+	{
+		get { return mColor.a; }
+		set { mColor.a = Mathf.Clamp01(value); }
+	}
+
+	public int width
+	{
+		get { return mWidth; }
+		set { mWidth = System.Math.Max(value, 2); }
+	}
+
+	public int height
+	{
+		get { return mHeight; }
+		set { mHeight = System.Math.Max(value, 2); }
+	}
+
+	// Would size the widget to its sprite's or font's pixels; there are no pixels here, so the size stays.
+	public virtual void MakePixelPerfect()
+	{
+	}
+}
+
+public class UIBasicSprite : UIWidget
+{
+	float mFillAmount = 1f;
+
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); }
+	}
+}
+
+public class UISprite : UIBasicSprite
+{
+	string mSpriteName = "";
+
+	public string spriteName
+	{
+		get { return mSpriteName; }
+		set { mSpriteName = value; }
+	}
+}
+
+public class UI2DSprite : UIBasicSprite
+{
+	Sprite mSprite;
+
+	public Sprite sprite2D
+	{
+		get { return mSprite; }
+		set { mSprite = value; }
+	}
+}
+
+public class UILabel : UIWidget
+{
+	string mText = "";
+	UIFont mFont;
+	NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
+
+	public string text
+	{
+		get { return mText; }
+		set { mText = value ?? ""; }
+	}
+
+	public UIFont bitmapFont
+	{
+		get { return mFont; }
+		set { mFont = value; }
+	}
+
+	public NGUIText.Alignment alignment
+	{
+		get { return mAlignment; }
+		set { mAlignment = value; }
+	}
+}
+
+public class UIPanel : UIRect
+{
+	Vector2 mClipOffset;
+
+	public Vector2 clipOffset
+	{
+		get { return mClipOffset; }
+		set { mClipOffset = value; }
+	}
+}

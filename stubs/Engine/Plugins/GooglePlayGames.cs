@@ -1,0 +1,44 @@
+// Stand-in for the Google Play Games plugin: sign-in always succeeds and signs in one fixed local player,
+// whose id and name live only here. Showing the achievements board is recorded.
+using System;
+
+namespace GooglePlayGames
+{
+	public class PlayGamesPlatform
+	{
+		public const string LocalPlayerId = "local-player";
+		public const string LocalPlayerName = "Local Player";
+
+		static PlayGamesPlatform instance;
+		bool authenticated;
+
+		public static PlayGamesPlatform Instance
+		{
+			get { return instance ?? (instance = new PlayGamesPlatform()); }
+		}
+
+		public int AchievementsShown { get; private set; }
+
+		// Makes this platform the one behind UnityEngine.Social.Active.
+		public static PlayGamesPlatform Activate()
+		{
+			UnityEngine.Social.Active = Instance;
+			return Instance;
+		}
+
+		public void Authenticate(Action<bool> callback)
+		{
+			authenticated = true;
+			if (callback != null)
+				callback(true);
+		}
+
+		public bool IsAuthenticated() { return authenticated; }
+
+		public string GetUserId() { return authenticated ? LocalPlayerId : ""; }
+
+		public string GetUserDisplayName() { return authenticated ? LocalPlayerName : ""; }
+
+		public void ShowAchievementsUI() { AchievementsShown++; }
+	}
+}
