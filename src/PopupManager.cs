@@ -1937,6 +1937,7 @@ public class PopupManager : MonoBehaviour {
          checkNetwork.CheckNetwork ();
 
          if (Global.bConnectNetwork) {
+             StartCoroutine (Change (button, info));
              Global.pTP_GPS.LoginFromButton (button, info);
          } else {
              DisconnectNetwork ();

@@ -23,8 +23,8 @@ namespace Game.Tests
 		{
 			Level_EX level = new Level_EX();
 			level.Init();
-			int warpIn = level.addObject(2, 3, 11);
-			int warpOut = level.addObject(10, 4, 12);
+			int warpIn = level.addObject(2, 3, 14);
+			int warpOut = level.addObject(10, 4, 15);
 			int star = level.addObject(5, 5, 3);
 			level.addObject(5, 5, 3);
 			level.LinkObjects(new[] { 2, 3, warpIn }, new[] { 10, 4, warpOut });
@@ -44,9 +44,9 @@ namespace Game.Tests
 			Assert.Equal(0, loaded.GetCell(5, 5).nObjectCount);
 			Assert.Null(loaded.GetCell(0, 0));
 			MapObject inObj = loaded.FindObject_id(2, 3, warpIn);
-			Assert.Equal(11, inObj.type);
+			Assert.Equal(14, inObj.type);
 			Link link = Assert.Single(inObj.linkedObjects);
-			Assert.Equal((warpOut, 10, 4, 12), (link.id, link.x, link.y, link.type));
+			Assert.Equal((warpOut, 10, 4, 15), (link.id, link.x, link.y, link.type));
 			Assert.Single(loaded.FindObject_id(10, 4, warpOut).linkedObjects);
 			Assert.NotEqual(star, warpOut);
 		}

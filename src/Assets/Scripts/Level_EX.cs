@@ -77,14 +77,12 @@ namespace Assets.Scripts{
                             Cell cell = layout[i].column[j];
                             if (cell != null)
                             {
-                                int count = 0;
-                                // removeObject takes objects out of the cell, so the list shrinks
-                                // while count keeps rising.
+                                // removeObject takes objects out of the cell, so the first one
+                                // is always the next to remove.
                                 while (cell.nObjectCount > 0)
                                 {
-                                    MapObject target = cell.Objects[count];
+                                    MapObject target = cell.Objects[0];
                                     removeObject(i, j, target.type);
-                                    count++;
                                 }
                             }
                         }

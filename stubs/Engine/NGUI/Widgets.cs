@@ -1,5 +1,5 @@
 // Stand-in for NGUI's widgets (UIRect, UIWidget, UISprite, UI2DSprite, UILabel, UIPanel, UIFont, NGUIText):
-// they hold text, sprite name, colour, alpha, size and fill; nothing is drawn. (The values live in private
+// they hold text, sprite name, colour, alpha, width and fill; nothing is drawn. (The values live in private
 // fields that are not marked serialized, so the placeholder rule does not fill a label's font or a sprite.)
 using UnityEngine;
 
@@ -28,7 +28,6 @@ public class UIWidget : UIRect
 {
 	Color mColor = Color.white;
 	int mWidth = 100;
-	int mHeight = 100;
 
 	public Color color
 	{
@@ -47,12 +46,6 @@ public class UIWidget : UIRect
 	{
 		get { return mWidth; }
 		set { mWidth = System.Math.Max(value, 2); }
-	}
-
-	public int height
-	{
-		get { return mHeight; }
-		set { mHeight = System.Math.Max(value, 2); }
 	}
 
 	// Would size the widget to its sprite's or font's pixels; there are no pixels here, so the size stays.

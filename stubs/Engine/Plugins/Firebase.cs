@@ -7,11 +7,6 @@ namespace Firebase.Analytics
 	{
 		public static readonly List<string> Events = new List<string>();
 
-		public static void LogEvent(string name)
-		{
-			Events.Add(name);
-		}
-
 		public static void LogEvent(string name, string parameterName, string parameterValue)
 		{
 			Events.Add(name + " " + parameterName + "=" + parameterValue);

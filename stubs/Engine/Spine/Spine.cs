@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity): the skeleton animation components hold their state
-// (skin, current animation, queued animations); nothing is animated or drawn and no animation event fires
+// (skin, current animation); nothing is animated or drawn and no animation event fires
 // by itself. A blank SkeletonAnimation has a skeleton and a state ready to use.
 using System;
 using System.Collections.Generic;

@@ -49,6 +49,7 @@ namespace UnityEngine
 		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		public string text => Encoding.UTF8.GetString(data);
 		public byte[] bytes => data;
+		public override string ToString() => text;
 		internal static TextAsset Read(string file) => new TextAsset { data = File.ReadAllBytes(file), name = Path.GetFileNameWithoutExtension(file) };
 	}
 

@@ -1,0 +1,153 @@
+// The scene table: for each scene that src/ loads, the root objects that the scripts look up by name
+// (GameObject.Find, or a script's static set in its Start), with the game's components on them, and the few
+// values a scene holds that the scripts rely on but cannot compute (array sizes, chapter numbers). The rest
+// of every scene is left to the engine's placeholders.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+	// Build order: SceneManager.LoadScene(int) and Global.nPreviousScene (a build index) use these indices.
+	public static readonly string[] BuildOrder = {
+		"PreLoad", "Prologue", "Main", "LevelSelect", "Loading", "GameScene", "StoryScene", "Credit", "MapEditor", "MapEditorLevel" };
+
+	static Type[] T(params Type[] types) => types;
+
+	// In every scene: the cameras, and the popup layer that PopupManager.Awake and the network callbacks find.
+	static readonly (string name, Type[] types)[] Common = {
+		("Main Camera", T(typeof(Camera))),
+		("UI_Camera", T(typeof(Camera))),
+		("FadeBlack", T(typeof(UISprite))),
+		("PopupManager", T(typeof(PopupManager))),
+	};
+
+	static readonly Dictionary<string, (string name, Type[] types)[]> Objects = new Dictionary<string, (string, Type[])[]>
+	{
+		// "GameObject" and "PreLoad" keep themselves (StartPreLoad); so do the two music sources (their Start).
+		["PreLoad"] = new[] {
+			("GameObject", T(typeof(CustomNetwork), typeof(ThirdParty_ADMob), typeof(ThirdParty_GPS), typeof(ThirdParty_UnityIAP), typeof(RequestNetwork), typeof(AudioSource))),
+			("PreLoad", T(typeof(StartPreLoad))),
+			("MainSound", T(typeof(AudioSource), typeof(MainSound))),
+			("PrologueSound", T(typeof(AudioSource), typeof(PrologueSound))),
+		},
+		["Prologue"] = new[] { ("PrologueManager", T(typeof(Prologue))) },
+		["Main"] = new[] {
+			("MainScene", T(typeof(MainScene))),
+			("StringManager", T(typeof(StringManager))),
+			("BannerAD", T()),
+			("Black", T(typeof(UISprite), typeof(TweenAlpha))),
+			("Stamina", T(typeof(StaminaUI))),
+			("btn_ShowAD", T(typeof(UIButton), typeof(ADButtonAlarm))),
+		},
+		["LevelSelect"] = new[] {
+			("LevelManager", T(typeof(LevelManager))),
+			("BannerAD", T()),
+			("Stamina", T(typeof(StaminaUI))),
+			("btn_ShowAD", T(typeof(UIButton), typeof(ADButtonAlarm))),
+		},
+		["Loading"] = new[] { ("Loading", T(typeof(Loading))), ("StageInformation", T()) },
+		["GameScene"] = new[] {
+			("GameEngine", T(typeof(AudioSource), typeof(GameEngine))),
+			("StageInformation", T()),
+			("TutorialManager", T(typeof(Tutorial))),
+			("StringManager", T(typeof(StringManager))),
+			("Stamina", T(typeof(StaminaUI))),
+		},
+		["StoryScene"] = new[] { ("StoryScene", T(typeof(AudioSource), typeof(StoryScene), typeof(StoryStringManager))) },
+		["Credit"] = new[] { ("CreditManager", T(typeof(CreditManager))) },
+		// Destroy.Start takes its sound source from "GameEngine" while editing.
+		["MapEditor"] = new[] {
+			("MapEditor", T(typeof(AudioSource), typeof(MapEditor))),
+			("GameEngine", T(typeof(AudioSource))),
+			("txt_GridStat", T(typeof(UILabel))),
+		},
+		["MapEditorLevel"] = new[] { ("LevelManager", T(typeof(LevelManager))) },
+	};
+
+	// EngineHost.SceneBuilder: builds the named scene's objects; the engine then fills their fields and wakes them.
+	public static void Build(string scene)
+	{
+		if (!Objects.TryGetValue(scene, out var list))
+		{
+			Debug.LogError("No scene named " + scene + " in the host's table");
+			return;
+		}
+		var made = new Dictionary<string, GameObject>();
+		foreach (var (name, types) in Common) made[name] = EngineHost.CreateSceneObject(name, types);
+		foreach (var (name, types) in list) made[name] = EngineHost.CreateSceneObject(name, types);
+		made["Main Camera"].tag = "MainCamera";
+		int chapters = Global.chapterLevelCount.Length, challenges = Global.challengeLevelCount.Length;
+		switch (scene)
+		{
+			case "Main":
+				var main = made["MainScene"].GetComponent<MainScene>();
+				var buttons = Chapters(Elements<UIButton>(main, "chapters", chapters));
+				var challengeButtons = Chapters(Elements<UIButton>(main, "challengeChapters", challenges));
+				// ChapterUI hides a locked chapter's rating by its label's parent: a holder on the chapter's button.
+				Elements<UILabel>(main, "chapterRating", chapters, i => buttons[i].transform.Find("Rating"));
+				Elements<UILabel>(main, "challengeChapterRating", challenges, i => challengeButtons[i].transform.Find("Rating"));
+				Elements<TweenScale>(main, "chapterDots", chapters);
+				Elements<UISprite>(main, "staminas", Data.staminaMax);
+				break;
+			case "Prologue":
+				var prologue = made["PrologueManager"].GetComponent<Prologue>();
+				Elements<GameObject>(prologue, "Scenes", 6);          // six captions (Prologue.PrologueText)
+				Elements<GameObject>(prologue, "ChangeScenes", 5);    // a transition after each but the last
+				break;
+			case "Loading":
+				var loading = made["Loading"].GetComponent<Loading>();
+				Elements<UISprite>(loading, "stars", 3);
+				Elements<GameObject>(loading, "Backgrounds", chapters);
+				Elements<GameObject>(loading, "ChallengeBackgrounds", challenges);
+				break;
+			case "GameScene":
+				var engine = made["GameEngine"].GetComponent<GameEngine>();
+				Elements<UISprite>(engine, "stars", 3);
+				Elements<GameObject>(engine, "Backgrounds", chapters);
+				Elements<GameObject>(engine, "ChallengeBackgrounds", challenges);
+				Elements<UIButton>(made["TutorialManager"].GetComponent<Tutorial>(), "buttons", 12);
+				// The retry-mode checks are shown and hidden by their parent: a toggle on each result panel.
+				foreach (var check in new[] { "retryModeCheck_Clear", "retryModeCheck_Fail", "retryModeCheck_Menu" })
+					typeof(GameEngine).GetField(check).SetValue(engine, engine.transform.Find("RetryToggle" + check.Substring(14) + "/" + check).gameObject);
+				break;
+			case "StoryScene":
+				// One story a chapter, hidden until StoryScene shows the chosen one.
+				foreach (var story in Elements<GameObject>(made["StoryScene"].GetComponent<StoryScene>(), "Stories", Global.bViewStories.Length))
+					story.SetActive(false);
+				break;
+			case "Credit":
+				Elements<UILabel>(made["CreditManager"].GetComponent<CreditManager>(), "Credits", Math.Max(0, (Global.Strings?[9]?.Length ?? 1) - 1));
+				break;
+			case "MapEditor":
+				Elements<GameObject>(made["MapEditor"].GetComponent<MapEditor>(), "backGrounds", 10);   // terrains 0-9
+				break;
+		}
+	}
+
+	// Chapter buttons carry their 0-based chapter number; all but the first start locked (MainScene.ChapterUI updates it).
+	static UIButton[] Chapters(UIButton[] buttons)
+	{
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			var info = buttons[i].GetComponent<ChapterInformation>();
+			info.ChapterNum = i;
+			info.isLock = i > 0;
+		}
+		return buttons;
+	}
+
+	// Sets a script's array field to n scene objects named after the field (field0, field1, ...), children of
+	// the script's object or of parent(i).
+	static T[] Elements<T>(Component owner, string field, int n, Func<int, Transform> parent = null) where T : UnityEngine.Object
+	{
+		var array = new T[n];
+		for (int i = 0; i < n; i++)
+		{
+			var child = (parent == null ? owner.transform : parent(i)).Find(field + i);
+			array[i] = typeof(T) == typeof(GameObject) ? (T)(UnityEngine.Object)child.gameObject : (T)(UnityEngine.Object)child.GetComponent(typeof(T));
+		}
+		owner.GetType().GetField(field).SetValue(owner, array);
+		return array;
+	}
+}
