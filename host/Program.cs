@@ -47,6 +47,7 @@ static class Program
 			string result = GameHost.Execute(line);
 			if (result.Length > 0) Console.WriteLine(result);
 		}
+		PlayerPrefs.Save();	// as Unity does when the player quits
 		return 0;
 	}
 }
