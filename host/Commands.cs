@@ -1,5 +1,6 @@
 // The typed commands (DESIGN.md "The start"): each runs one action of the player or of the engine, steps the
-// frames it needs and returns what it prints. Objects are named by path from a root object ("A/B/C").
+// frames it needs and returns what it prints. Objects are named by path from a root object ("A/B/C"); "B#2" is the
+// second of several siblings named B.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -49,6 +50,10 @@ static class Commands
 					EngineHost.Step();
 					return a[0] + " " + a[1] + " " + a[2];
 				case "show" when a.Length <= 2: return Show(a.Length == 2 ? a[1] : null);
+				case "focus" when a.Length == 2 && (a[1] == "on" || a[1] == "off"):   // the app goes to the background and back
+					EngineHost.SetFocus(a[1] == "on");
+					EngineHost.Step();
+					return "focus " + a[1];
 				case "quit": EngineHost.QuitRequested = true; return "bye";
 			}
 			return "error: unknown command: " + line;

@@ -15,6 +15,7 @@ public static class GameHost
 		EngineHost.PersistentDataPath = Path.GetFullPath(dataFolder);
 		EngineHost.BuildScenes = Scenes.BuildOrder;
 		EngineHost.SceneBuilder = Scenes.Build;
+		Prefabs.Build();
 		EngineHost.LoadFirstScene("PreLoad");
 		EngineHost.Step();
 		GameObject.Find("GameObject").GetComponent<CustomNetwork>().SetAddress(serverAddress);

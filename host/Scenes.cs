@@ -31,10 +31,12 @@ public static class Scenes
 			("MainSound", T(typeof(AudioSource), typeof(MainSound))),
 			("PrologueSound", T(typeof(AudioSource), typeof(PrologueSound))),
 		},
-		["Prologue"] = new[] { ("PrologueManager", T(typeof(Prologue))) },
+		["Prologue"] = new[] { ("PrologueManager", T(typeof(Prologue))), ("next", T(typeof(TweenAlpha), typeof(ToggleNext))) },
 		["Main"] = new[] {
 			("MainScene", T(typeof(MainScene))),
 			("StringManager", T(typeof(StringManager))),
+			("ScrollSnapping", T(typeof(ScrollSnapping))),   // at the carousel's centre: chapters enter it
+			("LogoTitle", T(typeof(LogoTitleSound))),
 			("BannerAD", T()),
 			("Black", T(typeof(UISprite), typeof(TweenAlpha))),
 			("Stamina", T(typeof(StaminaUI))),
@@ -42,13 +44,16 @@ public static class Scenes
 		},
 		["LevelSelect"] = new[] {
 			("LevelManager", T(typeof(LevelManager))),
+			("BackButton", T(typeof(LevelSelectBackPos))),
 			("BannerAD", T()),
 			("Stamina", T(typeof(StaminaUI))),
 			("btn_ShowAD", T(typeof(UIButton), typeof(ADButtonAlarm))),
+			("Arcade_Reward", T(typeof(ChapterReward))),   // the chapter reward panel, shown for adventure chapters
 		},
 		["Loading"] = new[] { ("Loading", T(typeof(Loading))), ("StageInformation", T()) },
 		["GameScene"] = new[] {
-			("GameEngine", T(typeof(AudioSource), typeof(GameEngine))),
+			("GameEngine", T(typeof(AudioSource), typeof(GameEngine), typeof(ReplayVideo))),
+			("BGM", T(typeof(AudioSource), typeof(BGMPlayer))),   // the level's music, switched by the pause menu
 			("StageInformation", T()),
 			("TutorialManager", T(typeof(Tutorial))),
 			("StringManager", T(typeof(StringManager))),
@@ -83,6 +88,8 @@ public static class Scenes
 			case "Main":
 				var main = made["MainScene"].GetComponent<MainScene>();
 				var buttons = Chapters(Elements<UIButton>(main, "chapters", chapters));
+				for (int i = 0; i < chapters; i++) buttons[i].name = "Chapter_" + (i + 1);   // ScrollSnapping knows them by name
+				Elements<UILabel>(made["StringManager"].GetComponent<StringManager>(), "MainSceneString", Global.Strings[3].Length - 1);
 				var challengeButtons = Chapters(Elements<UIButton>(main, "challengeChapters", challenges));
 				// ChapterUI hides a locked chapter's rating by its label's parent: a holder on the chapter's button.
 				Elements<UILabel>(main, "chapterRating", chapters, i => buttons[i].transform.Find("Rating"));
@@ -103,10 +110,33 @@ public static class Scenes
 				break;
 			case "GameScene":
 				var engine = made["GameEngine"].GetComponent<GameEngine>();
+				// The chapter reward panel sits hidden in the clear result, which shows it after ClearResult saved the rating.
+				var reward = engine.transform.Find("ResultClear/ChapterReward_Panel");
+				engine.ChapterReward_Panel = reward.GetComponent<UIPanel>();
+				reward.gameObject.SetActive(false);
+				reward.GetComponent<ChapterReward>();
+				foreach (var star in new[] { "resultStarUI_1", "resultStarUI_2", "resultStarUI_3" })   // and its three stars
+					typeof(GameEngine).GetField(star).SetValue(engine, engine.transform.Find("ResultClear/" + star).GetComponent<UISprite>());
 				Elements<UISprite>(engine, "stars", 3);
 				Elements<GameObject>(engine, "Backgrounds", chapters);
 				Elements<GameObject>(engine, "ChallengeBackgrounds", challenges);
-				Elements<UIButton>(made["TutorialManager"].GetComponent<Tutorial>(), "buttons", 12);
+				var tutorial = made["TutorialManager"].GetComponent<Tutorial>();
+				Elements<UIButton>(tutorial, "buttons", 12);
+				tutorial.HintTuto = Resources.Load<GameObject>("Prefabs/HintTutorial");   // Backbutton knows its clone by name
+				// The ink buttons, eraser and play button go by name (ToggleInk_temp, Tutorial.SetDefaultColor); each
+				// colour draws dots of its own prefab (white's is "BlackInk"), which carries the eraser's Destroy script.
+				string[] inks = { "White", "Blue", "Red", "Yellow", "Green", "Orange" };
+				for (int i = 0; i < inks.Length; i++)
+				{
+					engine.buttons[i] = engine.transform.Find("Toggle" + inks[i]).GetComponent<UIButton>();
+					engine.ink[i] = Resources.Load<Destroy>("Prefabs/" + (i == 0 ? "Black" : inks[i]) + "Ink").transform;
+				}
+				engine.eraser = engine.transform.Find("ToggleGameEraser").GetComponent<UIButton>();
+				engine.play = engine.transform.Find("TogglePlay").GetComponent<UIButton>();
+				// The popups and notices that the scripts show with SetActive(true) start hidden.
+				foreach (var hidden in new[] { "HomePopup", "hintPopup", "infficientHint", "SelectRetry", "notEnoughStroke",
+					"hintTextBox", "failHintTextBox", "hintImage", "hintBlack", "GuideImage" })
+					engine.transform.Find(hidden).gameObject.SetActive(false);
 				// The retry-mode checks are shown and hidden by their parent: a toggle on each result panel.
 				foreach (var check in new[] { "retryModeCheck_Clear", "retryModeCheck_Fail", "retryModeCheck_Menu" })
 					typeof(GameEngine).GetField(check).SetValue(engine, engine.transform.Find("RetryToggle" + check.Substring(14) + "/" + check).gameObject);
@@ -117,10 +147,23 @@ public static class Scenes
 					story.SetActive(false);
 				break;
 			case "Credit":
-				Elements<UILabel>(made["CreditManager"].GetComponent<CreditManager>(), "Credits", Math.Max(0, (Global.Strings?[9]?.Length ?? 1) - 1));
+				var credits = made["CreditManager"].GetComponent<CreditManager>();
+				Elements<UILabel>(credits, "Credits", Math.Max(0, (Global.Strings?[9]?.Length ?? 1) - 1));
+				credits.transform.Find("end").localPosition = new Vector3(0f, -1.2f * credits.Credits.Length, 0f);   // the roll's end, a line a second
 				break;
 			case "MapEditor":
-				Elements<GameObject>(made["MapEditor"].GetComponent<MapEditor>(), "backGrounds", 10);   // terrains 0-9
+				var editor = made["MapEditor"].GetComponent<MapEditor>();
+				Elements<GameObject>(editor, "backGrounds", 10);   // terrains 0-9
+				editor.cursorTexture = new Texture2D[Enum.GetValues(typeof(Global.ObjectState)).Length];   // a cursor per tool code
+				editor.LevelCam = made["Main Camera"].GetComponent<Camera>();   // panned by ToggleCamera; placing reads Camera.main
+				// The value buttons (inks 0-5, clone count, width), each with the text input that setValue_temp reads.
+				var values = Elements<UIButton>(editor, "buttons", 8);
+				string[] inputs = { "ToggleWhiteInput", "ToggleBlueInput", "ToggleRedInput", "ToggleYellowInput", "ToggleGreenInput", "ToggleOrangeInput", "CloneInput", "WidthInput" };
+				for (int i = 0; i < 8; i++) values[i].transform.Find(inputs[i]).GetComponent<UIInput>();
+				// The tool and setting buttons that ToggleEditObject_temp, ModifyDrag, ModifyGravity and ModifyMap tell by name.
+				foreach (var button in new[] { "TogglePlayer", "ToggleBlock", "ToggleBluePortal", "ToggleStar", "ToggleEraser", "ToggleWarp_Enter",
+					"ToggleWarp_Out", "LinkObjects", "MinusDrag", "PlusDrag", "MinusGravity", "PlusGravity", "MinusMap", "PlusMap" })
+					editor.transform.Find(button);
 				break;
 		}
 	}
@@ -139,7 +182,7 @@ public static class Scenes
 
 	// Sets a script's array field to n scene objects named after the field (field0, field1, ...), children of
 	// the script's object or of parent(i).
-	static T[] Elements<T>(Component owner, string field, int n, Func<int, Transform> parent = null) where T : UnityEngine.Object
+	internal static T[] Elements<T>(Component owner, string field, int n, Func<int, Transform> parent = null) where T : UnityEngine.Object
 	{
 		var array = new T[n];
 		for (int i = 0; i < n; i++)

@@ -189,9 +189,7 @@ public class Data{
 	public static void UpdateTime() {
 		if(Global.bLoaded) {
 			long currentTime = DateTime.Now.Ticks;	//Store the current time
-			// The tick difference is cast to int, which holds about 214 seconds of ticks, so a
-			// longer gap between calls wraps.
-			int elapsedTicks = (int)(currentTime- Data.timeSinceLastSave);	//How many ticks have in-between
+			long elapsedTicks = currentTime- Data.timeSinceLastSave;	//How many ticks have in-between
 			// Only whole seconds are counted, and the save time moves only when at least one
 			// second has passed, so sub-second calls accumulate.
 			if(elapsedTicks >= TimeSpan.TicksPerSecond) {
@@ -290,7 +288,7 @@ public class Data{
 	/// Takes the ticks since the last call; at most one point is added per call, and the leftover
 	/// negative cooldown carries into the next interval.
 	/// </summary>
-	public static void UpdateStamina( int timesincelastframe)
+	public static void UpdateStamina( long timesincelastframe)
 	{
 		// Permanent unlimited energy skips both refill and the one-day expiry check.
 		if(pData.IsPermInfStamina())

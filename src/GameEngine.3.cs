@@ -507,14 +507,13 @@ public partial class GameEngine : MonoBehaviour
 				
 				ShrinkStrokeSize();
 
-				// This assumes the Global.Ink names match the ink button names, so that ToggleInk
-				// reselects the current ink by its name. The recursive call runs with bStrokeErase
-				// already false, so it does not come back here.
+				// ToggleInk reselects the current ink by its button's name. The recursive call runs
+				// with bStrokeErase already false, so it does not come back here.
 				Global.Ink temp;
 				temp = (Global.Ink)nCurrentInk;
 				if(ink_cnt[nCurrentInk] > 0)
 				{
-					Global.btnname = temp.ToString();
+					Global.btnname = buttons[(int)temp].name;
 					ToggleInk();
 				}else
 				{
@@ -564,7 +563,7 @@ public partial class GameEngine : MonoBehaviour
 			temp = (Global.Ink)nCurrentInk;
 			if(ink_cnt[nCurrentInk] > 0)
 			{
-				Global.btnname = temp.ToString();
+				Global.btnname = buttons[(int)temp].name;
 				ToggleInk();
 			}else
 			{

@@ -181,9 +181,9 @@ public partial class GameEngine : MonoBehaviour
 				// Rebuilds the map from Global.activeLevel. The clears above must come first so
 				// objects are not duplicated.
 				loadlayout(Global.activeLevel);
-				// btnname is set to the current ink's enum name before ToggleInk, so the current
+				// btnname is set to the current ink's button name before ToggleInk, so the current
 				// ink stays selected after the rebuild.
-				Global.btnname = ((Global.Ink)nCurrentInk).ToString();
+				Global.btnname = buttons[nCurrentInk].name;
 				ToggleInk();
 				black.enabled = true;
 

@@ -323,6 +323,10 @@ public partial class GameEngine : MonoBehaviour
                 this.Back(this.hintPopup);
                 this.bHintRetry = false;
             }
+            else
+            {
+                this.bHintRetry = false;
+            }
             if (Global.LevelType == 0)
             {
                 Global.FirebaseLog("Goods", "Stage_Hint", "Chapter: " + getStageString());

@@ -227,7 +227,7 @@ public partial class GameEngine : MonoBehaviour
 
     public GameObject Stars;
 
-    static Cell currentCell;
+    public static Cell currentCell;
 
     int currentStamina;
 
@@ -407,7 +407,7 @@ public partial class GameEngine : MonoBehaviour
             }
             else if (firstDraw == false)
             {
-                Global.btnname = ((Global.Ink)i).ToString();
+                Global.btnname = buttons[i].name;
                 ToggleInk();
                 bDraw = false;
                 firstDraw = true;

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 using Assets.Scripts;
@@ -297,8 +298,8 @@ public class LevelManager : MonoBehaviour
         List<LevelInfo> list = new List<LevelInfo>();
 
 		string fileLocation;
-		//On desktop, levels are loaded from the data folder
-		if (SystemInfo.deviceType == DeviceType.Desktop) {
+		//On handheld devices, levels are listed from the data folder, where Level_IO saves them
+		if (SystemInfo.deviceType == DeviceType.Handheld) {
 			fileLocation = Application.dataPath;
 		}
 		else {
@@ -532,6 +533,8 @@ public class LevelManager : MonoBehaviour
 	private void LoadLevel_MapEditor(string filename)
 	{
 		Global.activeLevel = (Level_EX)Level_IO.LoadLevel(filename);
+		// New objects take ids after the loaded ones.
+		Global.activeLevel.SetObjectCount(Global.activeLevel.layout.SelectMany(c => c.column).Where(c => c != null).SelectMany(c => c.Objects).Select(o => o.id + 1).DefaultIfEmpty(0).Max());
 		Global.sCurrentFile = filename;
         Global.nMode = Global.Mode.MapEditor_Edit;
 		SceneManager.LoadScene("MapEditor");

@@ -344,6 +344,11 @@ public class MainScene : MonoBehaviour
             StaminaIndicator();
             update = false;
         }
+
+        if (Input.GetKeyDown(KeyCode.Escape) && Global.loadedObjects.Count == 0)
+        {
+            popupManager.ExitPopup();
+        }
     }
 
     private void StartTutorial()

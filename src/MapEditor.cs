@@ -65,6 +65,8 @@ public class MapEditor : MonoBehaviour
             Global.nMode = Global.Mode.MapEditor_Edit;
         }
 
+        // The fox's Player script sets up the fox fire that GameScene otherwise makes.
+        GameEngine.Fox_Fire = Instantiate(Resources.Load("Prefabs/Fox_Fire")) as GameObject;
         // Rebuilds the scene objects from the active level, whether new or loaded.
         GameEngine.loadlayout(Global.activeLevel);
 
@@ -230,6 +232,7 @@ public class MapEditor : MonoBehaviour
                 // cursor every frame until the mouse button is released.
                 bDrag = true;
             }
+            GameEngine.currentCell = Global.activeLevel.GetCell(map_x, map_y);
             GameEngine.PlaceObject(Global.btnSelected, x, y);
         }
     }

@@ -3015,8 +3015,9 @@ public class PopupManager : MonoBehaviour {
 
          GetPopup (Data.specialShop [goodsNum].EA_1, Data.specialShop [goodsNum].EA_2, Data.specialShop [goodsNum].EA_3, true, false);
 
-         // Runs after the grant so the shop rows reflect the new ownership.
-         CheckSpecialItem (Data.specialShop [goodsNum].pid);
+         // Runs after the grant so the shop rows reflect the new ownership. RemoveAD buys without the shop.
+         if (GoodsInfo != null)
+             CheckSpecialItem (Data.specialShop [goodsNum].pid);
 
          Data.pData.SIPurchaseSpcItem (Data.specialShop [goodsNum].pid);
          Player_IO.Save ();

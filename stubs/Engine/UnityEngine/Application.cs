@@ -15,7 +15,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string persistentDataPath => EngineHost.PersistentDataPath;
-		public static string dataPath => EngineHost.PersistentDataPath;
+		public static string dataPath => Path.Combine(EngineHost.PersistentDataPath, "Data");   // the player's own data folder, not the saves
 		public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : RuntimePlatform.LinuxPlayer;
 		public static string version => EngineHost.Version;
 		public static bool isPlaying => true;

@@ -57,16 +57,24 @@ namespace UnityEngine
 			return o;
 		}
 
+		// An object by its path from a root ("A/B/C"); a part "name#n" is the n-th (from 1) of the siblings of that name.
 		public static GameObject Find(string path)
 		{
 			var parts = path.Trim('/').Split('/');
-			foreach (var g in RootObjects.Where(g => g.name == parts[0]))
+			foreach (var g in Named(RootObjects, parts[0]))
 			{
 				var t = g.transform;
-				for (int i = 1; i < parts.Length && t != null; i++) t = t.children.FirstOrDefault(c => c.go.name == parts[i]);
+				for (int i = 1; i < parts.Length && t != null; i++) t = Named(t.children.Select(c => c.go), parts[i]).FirstOrDefault()?.transform;
 				if (t != null) return t.go;
 			}
 			return null;
+		}
+
+		static IEnumerable<GameObject> Named(IEnumerable<GameObject> all, string part)
+		{
+			int at = part.LastIndexOf('#');
+			if (at < 0 || !int.TryParse(part.Substring(at + 1), out int n)) return all.Where(g => g.name == part);
+			return all.Where(g => g.name == part.Substring(0, at)).Skip(n - 1).Take(1);
 		}
 
 		public static IEnumerable<GameObject> RootObjects => Runtime.objects.Where(g => g.transform.parentT == null).ToArray();
