@@ -110,13 +110,16 @@ public static class Scenes
 				break;
 			case "GameScene":
 				var engine = made["GameEngine"].GetComponent<GameEngine>();
+				// The result panels go by the names that GameEngine's back key and banner switch match.
+				engine.ResultClear = engine.transform.Find("Result_Clear").gameObject;
+				engine.ResultFail = engine.transform.Find("Result_Fail").gameObject;
 				// The chapter reward panel sits hidden in the clear result, which shows it after ClearResult saved the rating.
-				var reward = engine.transform.Find("ResultClear/ChapterReward_Panel");
+				var reward = engine.transform.Find("Result_Clear/ChapterReward_Panel");
 				engine.ChapterReward_Panel = reward.GetComponent<UIPanel>();
 				reward.gameObject.SetActive(false);
 				reward.GetComponent<ChapterReward>();
 				foreach (var star in new[] { "resultStarUI_1", "resultStarUI_2", "resultStarUI_3" })   // and its three stars
-					typeof(GameEngine).GetField(star).SetValue(engine, engine.transform.Find("ResultClear/" + star).GetComponent<UISprite>());
+					typeof(GameEngine).GetField(star).SetValue(engine, engine.transform.Find("Result_Clear/" + star).GetComponent<UISprite>());
 				Elements<UISprite>(engine, "stars", 3);
 				Elements<GameObject>(engine, "Backgrounds", chapters);
 				Elements<GameObject>(engine, "ChallengeBackgrounds", challenges);

@@ -1,10 +1,6 @@
-using System;
-using System.IO;
 using Assets.Scripts;
 using UnityEngine;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Game.Tests
 {
@@ -13,9 +9,8 @@ namespace Game.Tests
 	{
 		public DataTests()
 		{
-			EngineHost.Reset();
-			EngineHost.PersistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
-			PlayerPrefs.DeleteAll();
+			TestGame.Reset();
+			EngineHost.PersistentDataPath = TestGame.NewFolder();
 		}
 
 		[Fact]

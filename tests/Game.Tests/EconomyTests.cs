@@ -1,59 +1,22 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Assets.Scripts;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
 	// The economy from the host's start against the server stand-in: stamina, the shop, purchases with gems and
 	// money, reward ads, chapter rewards, share/like rewards and the review prompt.
-	public class EconomyTests : IClassFixture<EconomyTests.Server>, IDisposable
+	public class EconomyTests
 	{
-		public sealed class Server : IDisposable
-		{
-			readonly Process process;
-			public readonly string Url;
-
-			public Server()
-			{
-				var listener = new TcpListener(IPAddress.Loopback, 0);
-				listener.Start();
-				int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-				listener.Stop();
-				process = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {port}")
-					{ RedirectStandardOutput = true, UseShellExecute = false });
-				process.StandardOutput.ReadLine();
-				Url = $"http://127.0.0.1:{port}/";
-			}
-
-			public void Dispose() { process.Kill(); process.WaitForExit(); }
-		}
-
 		const string Shop = "UI_Camera/ShopPopup(Clone)/";
-		readonly string url;
 		string folder;
-
-		public EconomyTests(Server server) { url = server.Url; }
-
-		// What a test leaves in the game's statics would reach the next test's start (a new save takes its defaults
-		// from them, and open popups hold the start).
-		public void Dispose()
-		{
-			Global.loadedObjects.Clear();
-			Global.LevelType = Global.mainState = 0;
-			Global.bFinishReview = false;
-			Global.nReviewCount = 0;
-		}
 
 		// Starts the game to Main: on a new save made by `save` (a player past the prologue; `xml` then sets saved
 		// fields by name), or with no `save` on the save that the last start left (a restart).
@@ -64,14 +27,9 @@ namespace Game.Tests
 				Do("quit");
 				PlayerPrefs.Save();   // as Unity does when the player quits
 			}
-			EngineHost.Reset();
-			Global.loadedObjects.Clear();
-			if (save != null)
+			folder = Fresh(save == null ? folder : null, () =>
 			{
-				EngineHost.PersistentDataPath = folder = Directory.CreateTempSubdirectory("economy").FullName;
-				PlayerPrefs.SetInt("LevelType", 0);   // settings that a new save would take from the last test's
-				PlayerPrefs.SetString("Notification", "True");
-				PlayerPrefs.SetString("Review", "False");
+				if (save == null) return;
 				Data.pData = new PlayerData();
 				foreach (int[] chapter in Global.chapterLevelCount) Data.pData.AddChapter(chapter, 0);
 				save(Data.pData);
@@ -81,21 +39,11 @@ namespace Game.Tests
 				PlayerPrefs.SetString("PlayerData", saved);
 				PlayerPrefs.SetInt("bFinishPrologue", 1);
 				PlayerPrefs.Save();
-			}
-			GameHost.Start(folder, url);
+			});
 			Do("run 2");
-			Assert.Equal("Main", SceneManager.GetActiveScene().name);
+			Assert.Equal("Main", Scene);
 		}
 
-		static string Do(string command)
-		{
-			string result = GameHost.Execute(command);
-			Assert.False(result.StartsWith("error"), result);
-			return result;
-		}
-
-		static GameObject Find(string path) => EngineHost.Find(path);
-		static string Text(string path) => Find(path).GetComponent<UILabel>().text;
 		static string Ago(TimeSpan span) => (DateTime.Now - span).Ticks.ToString();
 
 		// Opens the shop on a tab and presses the buy button of card i in a grid (cards share one name).
@@ -183,7 +131,7 @@ namespace Game.Tests
 			var sale = shop.ShopSolutionGrid.transform.GetChild(3).GetComponent<ShopGoods>();
 			Assert.Equal("150\n120", sale.txt_Goods_Discount.text);
 			Assert.False(sale.txt_Goods_Price.gameObject.activeSelf);
-			Assert.Matches("^23:59:5\\d" + Global.Strings[7][13] + "$", sale.txt_Goods_Timer.text);
+			Assert.Matches("^23:59:5\\d" + S(7, 13) + "$", sale.txt_Goods_Timer.text);
 			Assert.Equal("+30%", sale.txt_Goods_Bonus.text);
 			Assert.True(sale.Goods_Hottime.activeSelf);   // the last card
 			Assert.False(shop.ShopSolutionGrid.transform.GetChild(2).GetComponent<ShopGoods>().Goods_Hottime.activeSelf);
@@ -208,7 +156,7 @@ namespace Game.Tests
 		{
 			Start(p => p.AddCash(15));
 			BuyCard(1, "ShopSolutionGrid", 0);
-			Assert.Equal(Global.Strings[0][15], Text("UI_Camera/QuestionPopup(Clone)/txt_Description"));
+			Assert.Equal(S(0, 15), Text("UI_Camera/QuestionPopup(Clone)/txt_Description"));
 			Do("press UI_Camera/QuestionPopup(Clone)/btn_Yes");
 			Assert.Equal((5L, 1), (Data.pData.GetCash(), Data.pData.GetItemCount(0)));
 			Assert.Equal("x 1", Text("UI_Camera/GetPopup(Clone)/Items1/txt_EA"));
@@ -216,7 +164,7 @@ namespace Game.Tests
 
 			// Five stamina cost 10 gems: too few.
 			BuyCard(2, "ShopStaminaGrid", 0);
-			Assert.Equal(Global.Strings[0][20], Text("UI_Camera/InfficientPopup(Clone)/txt_Description"));
+			Assert.Equal(S(0, 20), Text("UI_Camera/InfficientPopup(Clone)/txt_Description"));
 			Do("press UI_Camera/InfficientPopup(Clone)/btn_Yes");
 			Assert.Equal(15, Data.pData.GetStamina());
 			Assert.Equal("Btn_ShopTab_On", Find(Shop + "ShopTab2").GetComponent<UIButton>().normalSprite);
@@ -230,33 +178,29 @@ namespace Game.Tests
 		{
 			Start(p => { });
 			BuyCard(3, "ShopGemGrid", 1);
-			Assert.Equal(Global.Strings[0][21], Text("UI_Camera/NoticePopup(Clone)/txt_Description"));
+			Assert.Equal(S(0, 21), Text("UI_Camera/NoticePopup(Clone)/txt_Description"));
 			Assert.Equal(0, Data.pData.GetCash());
 			// The banner's "remove ads" closes the notice on top and shows the special tab.
 			Do("call PopupManager PopupManager.RemoveBannerAD");
 			Do("run 0.3");
 			Assert.Null(Find("UI_Camera/NoticePopup(Clone)"));
 			Assert.Equal("Btn_ShopTab_On", Find(Shop + "ShopTab3").GetComponent<UIButton>().normalSprite);
-			try
-			{
-				StoreStandIn.AnswerPaid = true;
-				Assert.True(Find(Shop + "ShopGemGrid").transform.GetChild(1).GetComponent<ShopGoods>().Goods_BuyButton.Press());
-				EngineHost.Step();
-				Assert.Equal(110, Data.pData.GetCash());
-				Assert.Equal("x 110", Text("UI_Camera/GetPopup(Clone)/Items0/txt_EA"));
+			StoreStandIn.AnswerPaid = true;
+			Assert.True(Find(Shop + "ShopGemGrid").transform.GetChild(1).GetComponent<ShopGoods>().Goods_BuyButton.Press());
+			EngineHost.Step();
+			Assert.Equal(110, Data.pData.GetCash());
+			Assert.Equal("x 110", Text("UI_Camera/GetPopup(Clone)/Items0/txt_EA"));
 
-				// The one-day infinity, then the package (gems, hints, no ads, infinity for good).
-				Do("press " + Shop + "SpecialGrid/SpecialItem1/Goods_BuyButton");
-				Assert.True(Data.pData.IsInfStamina());
-				Assert.True(Find("Stamina/img_Infinity").activeSelf);
-				Do("press " + Shop + "SpecialGrid/SpecialItem3/Goods_BuyButton");
-				Assert.Equal((410L, 10), (Data.pData.GetCash(), Data.pData.GetItemCount(0)));
-				Assert.True(Data.pData.PurchasedGame() && Data.pData.IsPermInfStamina());
-				Assert.Equal(Global.Strings[7][12], Text(Shop + "SpecialGrid/SpecialItem3/txt_Goods_Price"));
-				Assert.False(Find(Shop + "SpecialGrid/SpecialItem0").activeSelf);   // the ad removal offer is gone
-				Assert.Equal(Data.pData.GetDataVersion(), ServerVersion());
-			}
-			finally { StoreStandIn.AnswerPaid = false; }
+			// The one-day infinity, then the package (gems, hints, no ads, infinity for good).
+			Do("press " + Shop + "SpecialGrid/SpecialItem1/Goods_BuyButton");
+			Assert.True(Data.pData.IsInfStamina());
+			Assert.True(Find("Stamina/img_Infinity").activeSelf);
+			Do("press " + Shop + "SpecialGrid/SpecialItem3/Goods_BuyButton");
+			Assert.Equal((410L, 10), (Data.pData.GetCash(), Data.pData.GetItemCount(0)));
+			Assert.True(Data.pData.PurchasedGame() && Data.pData.IsPermInfStamina());
+			Assert.Equal(S(7, 12), Text(Shop + "SpecialGrid/SpecialItem3/txt_Goods_Price"));
+			Assert.False(Find(Shop + "SpecialGrid/SpecialItem0").activeSelf);   // the ad removal offer is gone
+			Assert.Equal(Data.pData.GetDataVersion(), ServerVersion());
 
 			Start();
 			Assert.Equal(410, Data.pData.GetCash());
@@ -272,14 +216,14 @@ namespace Game.Tests
 			const string ad = "UI_Camera/ShowADPopup(Clone)/";
 			Do("press " + ad + "ShowAD_GemADButton");
 			Assert.Equal(10, Data.pData.GetCash());
-			Assert.Equal(Global.Strings[0][17], Text("UI_Camera/GetPopup(Clone)/txt_Item_Descript"));
+			Assert.Equal(S(0, 17), Text("UI_Camera/GetPopup(Clone)/txt_Item_Descript"));
 			Assert.InRange(Data.GetRewardCoolDown(), TimeSpan.FromMinutes(9.9).Ticks, TimeSpan.FromMinutes(10).Ticks);
 
 			// Stamina videos up to five; then the red dot waits for the gem cooldown.
 			Do("press " + ad + "ShowAD_StaminaADButton");
 			Do("press " + ad + "ShowAD_StaminaADButton");
 			Assert.Equal(5, Data.pData.GetStamina());
-			Assert.Equal(Global.Strings[0][59], Text(ad + "ShowAD_ButtonText_Stamina"));
+			Assert.Equal(S(0, 59), Text(ad + "ShowAD_ButtonText_Stamina"));
 			Assert.False(Find("btn_ShowAD/Alarm").activeSelf);
 
 			// In a level: the hint video, and the popup banner while it is offered.
@@ -315,7 +259,7 @@ namespace Game.Tests
 			Assert.Equal(20, Data.pData.GetCash());
 			Assert.Equal("x20", Text("UI_Camera/ChapterReward(Clone)/ChapterReward_Gem/txt_EA"));
 			Do("press Arcade_Reward/Reward_2");
-			Assert.Equal(Global.Strings[0][77], Text("UI_Camera/NoticePopup(Clone)/txt_Description"));
+			Assert.Equal(S(0, 77), Text("UI_Camera/NoticePopup(Clone)/txt_Description"));
 
 			// Three stars on 1-1 count 35, 36 (the second reward: a hint), 37.
 			Do("press UI_Camera/levelbutton(Clone)/LevelButton");
@@ -324,7 +268,7 @@ namespace Game.Tests
 			for (int i = 0; i < 3; i++) Do("trigger Player(Clone)_0 Star(Clone)_3");
 			Do("trigger Player(Clone)_0 Goal(Clone)_2");
 			Do("run 5");
-			Assert.Equal("37/54", Text("GameEngine/ResultClear/ChapterReward_Panel/TotalStar"));
+			Assert.Equal("37/54", Text("GameEngine/Result_Clear/ChapterReward_Panel/TotalStar"));
 			Assert.Equal((20L, 1), (Data.pData.GetCash(), Data.pData.GetItemCount(0)));
 			Assert.Equal("x1", Text("UI_Camera/ChapterReward(Clone)/ChapterReward_Solution/txt_EA"));
 
@@ -344,7 +288,7 @@ namespace Game.Tests
 			Do("run 2");
 			Do("press UI_Camera/levelbutton(Clone)/LevelButton");
 			const string lack = "UI_Camera/LackStamina(Clone)/";
-			Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
+			Assert.Equal("LevelSelect", Scene);
 			Assert.Matches("^09:5[89]$", Text(lack + "Timer"));
 			Assert.True(Find(lack + "textBox").activeSelf);   // 25 gems or more: the offer of the shop
 
@@ -389,26 +333,14 @@ namespace Game.Tests
 		public void AdRemovalBoughtWithTheShopClosedIsSavedAndUploaded()
 		{
 			Start(p => { });
-			try
-			{
-				StoreStandIn.AnswerPaid = true;
-				Do("call PopupManager PopupManager.RemoveAD");
-			}
-			finally { StoreStandIn.AnswerPaid = false; }
+			StoreStandIn.AnswerPaid = true;
+			Do("call PopupManager PopupManager.RemoveAD");
 			Assert.True(Data.pData.PurchasedGame());
 			Assert.Equal(Data.pData.GetDataVersion(), ServerVersion());
 			Start();
 			Assert.True(Data.pData.PurchasedGame() && Data.pData.SICheckPurchased("stellarfox_item_adremove"));
 		}
 
-		// The save version that the server stand-in holds for the player.
-		int ServerVersion()
-		{
-			using var http = new System.Net.Http.HttpClient();
-			var form = new System.Net.Http.FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string> {
-				["index"] = "10", ["data"] = "{\"uuid\":" + Data.pData.GetUUID() + "}" });
-			var reply = System.Text.Json.Nodes.JsonNode.Parse(http.PostAsync(url + "game/", form).Result.Content.ReadAsStringAsync().Result);
-			return (int)reply["version"];
-		}
+		static int ServerVersion() => (int)UserData(Data.pData.GetUUID())["version"];
 	}
 }

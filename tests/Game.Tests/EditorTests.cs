@@ -3,21 +3,19 @@ using System.IO;
 using System.Linq;
 using Assets.Scripts;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
 	// The level editor from the start (Main → LoadEditor → Loading → MapEditor), driven through the host's scene table.
-	public class EditorTests : IClassFixture<ScreenTests.Server>
+	public class EditorTests
 	{
-		readonly string url;
 		string data;
-		public EditorTests(ScreenTests.Server server) { url = server.Url; }
 
 		static Level_EX Level => Global.activeLevel;
 		static MapEditor Editor => GameObject.Find("MapEditor").GetComponent<MapEditor>();
-		static string Label(string path) => EngineHost.Find("MapEditor/" + path).GetComponent<UILabel>().text;
+		static string Label(string path) => Text("MapEditor/" + path);
 		static int[] Types(int x, int y) => Level.GetCell(x, y)?.Objects.Select(o => o.type).ToArray() ?? new int[0];
 		static Link[] Links(int x, int y, int type) => Level.FindObject_type(x, y, type).linkedObjects.ToArray();
 		static (int, int, int) Target(Link l) => (l.x, l.y, l.type);
@@ -25,21 +23,9 @@ namespace Game.Tests
 		// A first start on a fresh data folder, past the prologue to Main, then into the editor with a new map.
 		void Start()
 		{
-			EngineHost.Reset();
-			Global.loadedObjects.Clear();   // popups left open by an earlier test would hold the start
-			data = Directory.CreateTempSubdirectory("game-editor").FullName;
-			GameHost.Start(data, url);
+			data = Fresh();
 			Do("run 3", "call PrologueManager Prologue.Skip", "run 3", "call MainScene MainScene.LoadEditor", "run 3");
-			Assert.Equal("MapEditor", SceneManager.GetActiveScene().name);
-		}
-
-		static void Do(params string[] commands)
-		{
-			foreach (var c in commands)
-			{
-				string r = GameHost.Execute(c);
-				Assert.False(r.StartsWith("error"), r + " in " + SceneManager.GetActiveScene().name + "\n" + string.Join("\n", EngineHost.Errors));
-			}
+			Assert.Equal("MapEditor", Scene);
 		}
 
 		// The screen point of grid cell (column, row) through the main camera, a little inside the cell.
@@ -191,11 +177,11 @@ namespace Game.Tests
 			Start();
 			MakeLevel();
 			Do("call MapEditor MapEditor.Save", "call MapEditor MapEditor.LoadLevels", "run 1");
-			Assert.Equal("MapEditorLevel", SceneManager.GetActiveScene().name);
-			Assert.Equal(Global.sUserID + "\n1", EngineHost.Find("LevelManager/Spacer/levelbutton(Clone)/LevelText").GetComponent<UILabel>().text);
+			Assert.Equal("MapEditorLevel", Scene);
+			Assert.Equal(Global.sUserID + "\n1", Text("LevelManager/Spacer/levelbutton(Clone)/LevelText"));
 
 			Do("press LevelManager/Spacer/levelbutton(Clone)/LevelButton", "run 1");
-			Assert.Equal("MapEditor", SceneManager.GetActiveScene().name);
+			Assert.Equal("MapEditor", Scene);
 			Assert.Equal((Global.sUserID + "_1.xml", Global.Mode.MapEditor_Edit), (Global.sCurrentFile, Global.nMode));
 			Assert.Equal(new[] { 0, 2, 3 }, Types(4, 2).Concat(Types(6, 0)).Concat(Types(5, 1)));
 			Assert.Equal((2, 0, 15), Target(Assert.Single(Links(3, 1, 14))));
@@ -216,17 +202,17 @@ namespace Game.Tests
 			Start();
 			MakeLevel();
 			Do("call MapEditor MapEditor.ModifyMap MapEditor/PlusMap", "call MapEditor MapEditor.TogglePlay", "run 2");
-			Assert.Equal(("GameScene", Global.Mode.MapEditor_Play, 1), (SceneManager.GetActiveScene().name, Global.nMode, Level.nTerrain));
+			Assert.Equal(("GameScene", Global.Mode.MapEditor_Play, 1), (Scene, Global.nMode, Level.nTerrain));
 			Assert.NotNull(GameObject.Find("WarpOut(Clone)_15_-1_1"));
 			Assert.NotNull(GameObject.Find("Goal(Clone)_2"));
 			Assert.NotNull(GameObject.Find("Player(Clone)_0"));
 
 			Do("call GameEngine GameEngine.Exit", "run 3");
-			Assert.Equal(("MapEditor", Global.Mode.MapEditor_Edit), (SceneManager.GetActiveScene().name, Global.nMode));
+			Assert.Equal(("MapEditor", Global.Mode.MapEditor_Edit), (Scene, Global.nMode));
 			Assert.NotNull(GameObject.Find("Player(Clone)_0"));
 			Assert.Equal(new[] { 0 }, Types(4, 2));
 			Do("call MapEditor MapEditor.Exit", "run 2");
-			Assert.Equal("Main", SceneManager.GetActiveScene().name);
+			Assert.Equal("Main", Scene);
 			Assert.Empty(EngineHost.Errors);
 		}
 

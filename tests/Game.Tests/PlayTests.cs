@@ -1,41 +1,23 @@
 using System;
-using System.IO;
 using System.Linq;
 using Assets.Scripts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
 	// Playing a level in GameScene from the host's scene table: the layout, drawing, the fox's contacts, the result,
 	// retries, hints, tutorials and the replay.
-	public class PlayTests : IClassFixture<EconomyTests.Server>, IDisposable
+	public class PlayTests
 	{
-		readonly string url;
-
-		public PlayTests(EconomyTests.Server server) { url = server.Url; Defaults(); }
-
-		// What a new process starts with: the game mode, the intro state of Main, no hint ad shown yet, and the settings
-		// that a fresh save takes from Global.
-		public void Dispose() => Defaults();
-		static void Defaults()
-		{
-			Global.nMode = Global.Mode.Game;
-			Global.mainState = 0;
-			Global.nLastShowHint = 0;
-			Global.isRecording = Global.bIsFirstHint = false;
-			Global.isBGM = Global.isSFX = true;
-		}
-
 		// A new player's start run past PreLoad, then level `level` of chapter 1 entered as level select leaves it
 		// (mode, chapter, level, the level read by Level_IO from `file`, else its own file, or `data`), with the
 		// title tapped and the loading frame gone. `before` changes the player's data first.
 		GameEngine Play(int level, string file = null, Level_EX data = null, Global.Mode mode = Global.Mode.Game, Action before = null)
 		{
-			EngineHost.Reset();
-			Global.loadedObjects.Clear();
-			GameHost.Start(Directory.CreateTempSubdirectory("play").FullName, url);
+			Fresh();
 			Do("run 3");
 			before?.Invoke();
 			Global.nMode = mode;
@@ -50,19 +32,11 @@ namespace Game.Tests
 
 		static void Do(params string[] commands)
 		{
-			foreach (var command in commands)
-			{
-				string result = GameHost.Execute(command);
-				Assert.False(result.StartsWith("error"), result);
-			}
+			TestGame.Do(commands);
 			Assert.Empty(EngineHost.Errors);
 		}
 
-		static GameObject Find(string path) => EngineHost.Find(path);
 		static bool Active(string path) => Find(path)?.activeInHierarchy == true;
-		static string Text(string path) => Find(path).GetComponent<UILabel>().text;
-		static string Sprite(string path) => Find(path).GetComponent<UISprite>().spriteName;
-		static string S(int table, int index) => Global.Strings[table][index];
 		static int Count(string name) => EngineHost.RootObjects.Count(g => g.name == name);
 
 		// Plays with the fox touching each object path in turn (the scene's name of several is the first still there).
@@ -154,10 +128,10 @@ namespace Game.Tests
 			Play(6, "1_2");
 			int stamina = Data.pData.GetStamina();
 			PlayThrough("Star(Clone)_3", "Star(Clone)_3", "Goal(Clone)_2");
-			Assert.True(Active("GameEngine/ResultClear"));
-			Assert.Equal(new[] { "Img_Star", "Img_Star", "Img_Star_Gray" }, new[] { 1, 2, 3 }.Select(i => Sprite("GameEngine/ResultClear/resultStarUI_" + i)));
+			Assert.True(Active("GameEngine/Result_Clear"));
+			Assert.Equal(new[] { "Img_Star", "Img_Star", "Img_Star_Gray" }, new[] { 1, 2, 3 }.Select(i => Sprite("GameEngine/Result_Clear/resultStarUI_" + i)));
 			Assert.Equal("1 - 6", Text("GameEngine/clearPanel/txt_stage"));
-			Assert.Equal("2/54", Text("GameEngine/ResultClear/ChapterReward_Panel/TotalStar"));
+			Assert.Equal("2/54", Text("GameEngine/Result_Clear/ChapterReward_Panel/TotalStar"));
 			Assert.Equal(stamina - 1, Data.pData.GetStamina());
 			Player_IO.Load();
 			Assert.Equal(2, Data.pData.GetLevelRating(0, 5, 0));
@@ -165,7 +139,7 @@ namespace Game.Tests
 
 			Do("call GameEngine GameEngine.Restart_Fresh", "run 1");
 			PlayThrough("Star(Clone)_3", "Goal(Clone)_2");
-			Assert.Equal("Img_Star_Gray", Sprite("GameEngine/ResultClear/resultStarUI_2"));
+			Assert.Equal("Img_Star_Gray", Sprite("GameEngine/Result_Clear/resultStarUI_2"));
 			Assert.Equal(2, Data.pData.GetLevelRating(0, 5, 0));   // the best is kept
 		}
 
@@ -174,8 +148,8 @@ namespace Game.Tests
 		{
 			Play(6, "1_2");
 			PlayThrough("Spikes(Clone)_5");
-			Assert.True(Active("GameEngine/ResultFail"));
-			Assert.Equal("1 - 6", Text("GameEngine/ResultFail/txt_stage"));
+			Assert.True(Active("GameEngine/Result_Fail"));
+			Assert.Equal("1 - 6", Text("GameEngine/Result_Fail/txt_stage"));
 			Assert.True(Active("GameEngine/failHintTextBox"));
 			Assert.False(Active("Player(Clone)_0"));
 			Assert.Null(Find("UI_Camera/HintADPopup(Clone)"));
@@ -197,7 +171,7 @@ namespace Game.Tests
 			Do("call GameEngine GameEngine.RetryMode");
 			Assert.True(Active("GameEngine/SelectRetry"));   // with strokes drawn the player chooses
 			Do("call GameEngine GameEngine.Restart_Dirty", "run 1");
-			Assert.False(Active("GameEngine/ResultFail"));
+			Assert.False(Active("GameEngine/Result_Fail"));
 			Assert.True(Active("Spikes(Clone)_5") && Active("Player(Clone)_0"));
 			Assert.Equal(dots, Count("BlackInk(Clone)_0"));
 			Assert.Equal("2", Text("GameEngine/ToggleWhite/Text"));

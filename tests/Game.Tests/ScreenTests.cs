@@ -1,95 +1,30 @@
-using System;
-using System.Collections;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.CompilerServices;
-using Assets.Scripts;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
 	// The menus and story screens, driven through the host's scene table against the server stand-in.
-	public class ScreenTests : IClassFixture<ScreenTests.Server>
+	public class ScreenTests
 	{
-		public sealed class Server : IDisposable
-		{
-			public readonly string Url;
-			readonly Process process;
-			public Server()
-			{
-				var listener = new TcpListener(IPAddress.Loopback, 0);
-				listener.Start();
-				int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-				listener.Stop();
-				process = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {port}")
-					{ RedirectStandardOutput = true, UseShellExecute = false });
-				process.StandardOutput.ReadLine();   // "listening on ..."
-				Url = $"http://127.0.0.1:{port}/";
-			}
-			public void Dispose() { process.Kill(); process.WaitForExit(); }
-		}
-
-		readonly string url;
-		public ScreenTests(Server server) { url = server.Url; }
-
-		// The game's statics as its types first set them (with a copy of each array's and list's items), taken
-		// when the test assembly loads, before any test runs the game.
-		static (FieldInfo f, object v, object copy)[] Statics;
-		[ModuleInitializer]
-		internal static void TakeStatics() => Statics = typeof(Global).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
-			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly)
-			.Select(f => f.GetValue(null) switch { Array a => (f, a, a.Clone()), IList l => (f, l, new ArrayList(l)), var v => (f, v, (object)null) })
-			.ToArray();
-
-		// A fresh run: the engine, the game's statics (as at load) and the data folder start anew; the start is run to the prologue.
-		void Fresh()
-		{
-			EngineHost.Reset();
-			foreach (var (f, v, copy) in Statics)
-			{
-				f.SetValue(null, v);
-				if (copy is Array a) Array.Copy(a, (Array)v, a.Length);
-				else if (copy is ArrayList l) { ((IList)v).Clear(); foreach (var x in l) ((IList)v).Add(x); }
-			}
-			GameHost.Start(Directory.CreateTempSubdirectory("game-screens").FullName, url);
-			Do("run 3");
-		}
-
 		// A player past the tutorial (level 1-1 cleared with the given stars) on the main menu, the update notice closed.
 		void Menu(short stars = 3)
 		{
 			Fresh();
-			Do("call PrologueManager Prologue.Skip", "run 3");
+			Do("run 3", "call PrologueManager Prologue.Skip", "run 3");
 			Data.pData.SetLevelClear(0, 0, stars, 0);
 			Do("run 12", "call MainScene MainScene.TouchStart", "run 2", "press UI_Camera/UpdateNoticePopup(Clone)/UpdateNotice_Exit", "run 1");
 		}
 
-		static void Do(params string[] commands)
-		{
-			foreach (var c in commands)
-			{
-				string r = GameHost.Execute(c);
-				Assert.False(r.StartsWith("error"), r + "\n" + string.Join("\n", EngineHost.Errors));
-			}
-		}
-		static string Scene => SceneManager.GetActiveScene().name;
-		static GameObject Find(string path) => EngineHost.Find(path);
-		static string Text(string path) => Find(path).GetComponent<UILabel>().text;
-		static string Sprite(string path) => Find(path).GetComponent<UISprite>().spriteName;
 		static bool Active(string path) => Find(path) != null && Find(path).activeSelf;
-		static string S(int table, int index) => Global.Strings[table][index];
 		const string Settings = "UI_Camera/SettingPopup(Clone)/";
 
 		[Fact]
 		public void PrologueCaptionsStepWithNextSceneAndEscapeSkipsToMain()
 		{
 			Fresh();
+			Do("run 3");
 			Assert.Equal("Prologue", Scene);
 			Assert.Equal(S(2, 1), Text("PrologueManager/prologueText"));
 			Do("call PrologueManager Prologue.NextScene", "run 16");
@@ -107,7 +42,7 @@ namespace Game.Tests
 		public void TouchStartSendsANewPlayerToTheTutorialLevelThroughLoading()
 		{
 			Fresh();
-			Do("call PrologueManager Prologue.Skip", "run 3", "run 12");
+			Do("run 3", "call PrologueManager Prologue.Skip", "run 3", "run 12");
 			Assert.True(Active("MainScene/tapToStart"));
 			Assert.Equal(S(0, 34), Text("MainScene/txt_tapToStart"));
 			Do("call MainScene MainScene.TouchStart", "run 0.6");
@@ -283,7 +218,7 @@ namespace Game.Tests
 		public void UpdateNoticeRemembersDoNotAskAndEscapeOpensTheExitPopup()
 		{
 			Fresh();
-			Do("call PrologueManager Prologue.Skip", "run 3");
+			Do("run 3", "call PrologueManager Prologue.Skip", "run 3");
 			Data.pData.SetLevelClear(0, 0, 3, 0);
 			Do("run 12", "call MainScene MainScene.TouchStart", "run 1");
 			const string notice = "UI_Camera/UpdateNoticePopup(Clone)/";
@@ -310,7 +245,7 @@ namespace Game.Tests
 			try
 			{
 				Fresh();
-				Do("run 3");
+				Do("run 3", "run 3");
 				Assert.Equal("PreLoad", Scene);
 				Assert.Equal(S(0, 46), Text("UI_Camera/NoticePopup(Clone)/txt_Description"));
 				Do("press UI_Camera/NoticePopup(Clone)/btn_Yes");

@@ -1,15 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Text.Json.Nodes;
-using System.Threading.Tasks;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -17,41 +8,59 @@ namespace Game.Tests
 	public class StartTests
 	{
 		[Fact]
-		public async Task FirstRunMakesAnAccountUploadsTheSaveAndReachesMainThroughThePrologue()
+		public void FirstRunMakesAnAccountUploadsTheSaveAndReachesMainThroughThePrologue()
 		{
-			EngineHost.Reset();
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			var server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {port}")
-				{ RedirectStandardOutput = true, UseShellExecute = false });
-			try
-			{
-				Assert.StartsWith("listening", server.StandardOutput.ReadLine());
-				string url = $"http://127.0.0.1:{port}/";
-				GameHost.Start(Directory.CreateTempSubdirectory("game-start").FullName, url);
+			string folder = Fresh();
+			GameHost.Execute("run 3");
+			Assert.Equal("Prologue", Scene);
+			Assert.Equal("called Prologue.Skip", GameHost.Execute("call PrologueManager Prologue.Skip"));
+			GameHost.Execute("run 3");
+			Assert.Equal("Main", Scene);
+			Assert.Contains("chapterRating0 \"0/", GameHost.Execute("show MainScene"));   // MainScene.ChapterUI ran
 
-				GameHost.Execute("run 3");
-				Assert.Equal("Prologue", SceneManager.GetActiveScene().name);
-				Assert.Equal("called Prologue.Skip", GameHost.Execute("call PrologueManager Prologue.Skip"));
-				GameHost.Execute("run 3");
-				Assert.Equal("Main", SceneManager.GetActiveScene().name);
-				Assert.Contains("chapterRating0 \"0/", GameHost.Execute("show MainScene"));   // MainScene.ChapterUI ran
+			var reply = UserData(Data.pData.GetUUID());
+			Assert.Equal(0, (int)reply["result"]);
+			Assert.False(string.IsNullOrEmpty((string)reply["user_data"]));
+			Assert.Empty(EngineHost.Errors);
 
-				using var http = new HttpClient();
-				var form = new FormUrlEncodedContent(new Dictionary<string, string> {
-					["index"] = "10", ["data"] = "{\"uuid\":" + Data.pData.GetUUID() + "}" });
-				var reply = JsonNode.Parse(await (await http.PostAsync(url + "game/", form)).Content.ReadAsStringAsync());
-				Assert.Equal(0, (int)reply["result"]);
-				Assert.False(string.IsNullOrEmpty((string)reply["user_data"]));
-				Assert.Empty(EngineHost.Errors);
-			}
-			finally
-			{
-				server.Kill();
-				server.WaitForExit();
-			}
+			// A second start on the same folder loads the save and goes straight to Main.
+			int uuid = Data.pData.GetUUID();
+			Fresh(folder);
+			Do("run 3");
+			Assert.Equal("Main", Scene);
+			Assert.Equal(uuid, Data.pData.GetUUID());
+		}
+
+		[Fact]
+		public void WithTheServerStoppedTheStartShowsTheDisconnectNoticeAndGoesOn()
+		{
+			Reset();
+			GameHost.Start(NewFolder(), "http://127.0.0.1:1/");
+			Do("run 2");
+			Assert.Equal("PreLoad", Scene);
+			Assert.Equal(S(0, 25), Text("UI_Camera/NoticePopup(Clone)/txt_Description"));
+			Do("press UI_Camera/NoticePopup(Clone)/btn_Yes", "run 2");
+			Assert.Equal("Prologue", Scene);
+		}
+
+		// Signing in with Google links the account on the server; a second device that signs in with the same
+		// Google account is asked, and taking the server's save takes that account.
+		[Fact]
+		public void GoogleSignInLinksTheAccountAndASecondDeviceTakesItsSave()
+		{
+			Fresh();
+			Do("run 3", "call PrologueManager Prologue.Skip", "run 3", "call PopupManager PopupManager.Settings",
+				"press UI_Camera/SettingPopup(Clone)/Setting_btn_Google", "run 2");
+			int linked = Data.pData.GetUUID();
+			Assert.Equal("local-player", Data.pData.GetID());
+			Assert.NotNull(Find("UI_Camera/SettingPopup(Clone)"));   // LoginApply reloaded the scene with Settings open
+
+			Fresh();
+			Do("run 3", "call PrologueManager Prologue.Skip", "run 3", "call PopupManager PopupManager.Settings",
+				"press UI_Camera/SettingPopup(Clone)/Setting_btn_Google", "run 2");
+			Assert.NotEqual(linked, Data.pData.GetUUID());
+			Do("press UI_Camera/LinkAccountPopup(Clone)/LinkAccount_btn_Yes", "run 2");
+			Assert.Equal(linked, Data.pData.GetUUID());
 		}
 	}
 }
