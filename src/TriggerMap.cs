@@ -1,20 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // The switch links of the level being edited or test-played: each switch orb (water orb, bar orb)
 // registers under its own id as the switch, and every jet or bar linked to it registers under
 // that same id as a target. The black star registers with id -1 and the type of the star it
-// turns into (81). Cleared when a level is unloaded.
+// turns into (81). Cleared when a level is unloaded. Nothing in the game reads the map back,
+// so nothing is kept.
 public class TriggerMap {
-	struct Entry {
-		public GameObject obj;
-		public int id;
-		public int type;
-		public bool isSwitch;
-	}
-
-	List<Entry> entries = new List<Entry>();
-
 	// A target linked to the switch id.
 	public void add(GameObject obj, int id)
 	{
@@ -28,16 +19,9 @@ public class TriggerMap {
 
 	public void add(GameObject obj, int id, int type, bool isSwitch)
 	{
-		Entry e = new Entry();
-		e.obj = obj;
-		e.id = id;
-		e.type = type;
-		e.isSwitch = isSwitch;
-		entries.Add(e);
 	}
 
 	public void Clear()
 	{
-		entries.Clear();
 	}
 }

@@ -23,7 +23,6 @@ namespace Fyber
 	public static class Rewarded
 	{
 		static readonly HashSet<string> loaded = new HashSet<string>();
-		public static int Shown { get; private set; }
 
 		public static void Request(string placementId)
 		{
@@ -40,7 +39,6 @@ namespace Fyber
 		{
 			if (!loaded.Remove(placementId))
 				return;
-			Shown++;
 			if (onCompletion != null)
 				onCompletion(placementId, true);
 		}
@@ -49,7 +47,6 @@ namespace Fyber
 	public static class Interstitial
 	{
 		static readonly HashSet<string> loaded = new HashSet<string>();
-		public static int Shown { get; private set; }
 
 		public static void Request(string placementId)
 		{
@@ -63,8 +60,7 @@ namespace Fyber
 
 		public static void Show(string placementId)
 		{
-			if (loaded.Remove(placementId))
-				Shown++;
+			loaded.Remove(placementId);
 		}
 	}
 

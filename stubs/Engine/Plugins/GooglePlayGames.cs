@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games plugin: sign-in always succeeds and signs in one fixed local player,
-// whose id and name live only here. Showing the achievements board is recorded.
+// whose id and name live only here. Nothing is shown.
 using System;
 
 namespace GooglePlayGames
@@ -16,8 +16,6 @@ namespace GooglePlayGames
 		{
 			get { return instance ?? (instance = new PlayGamesPlatform()); }
 		}
-
-		public int AchievementsShown { get; private set; }
 
 		// Makes this platform the one behind UnityEngine.Social.Active.
 		public static PlayGamesPlatform Activate()
@@ -39,6 +37,6 @@ namespace GooglePlayGames
 
 		public string GetUserDisplayName() { return authenticated ? LocalPlayerName : ""; }
 
-		public void ShowAchievementsUI() { AchievementsShown++; }
+		public void ShowAchievementsUI() { }
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.Purchasing
 {
 	public class Product
 	{
-		public string id;
 		public string localizedPriceString;
 	}
 
@@ -16,12 +15,11 @@ namespace UnityEngine.Purchasing
 	public static class StoreStandIn
 	{
 		public static bool AnswerPaid = false;
-		public static readonly List<string> Paid = new List<string>();   // ids of purchases answered paid
 		static readonly Dictionary<string, Product> products = new Dictionary<string, Product>();
 
 		public static Product AddProduct(string id, string localizedPriceString)
 		{
-			Product p = new Product { id = id, localizedPriceString = localizedPriceString };
+			Product p = new Product { localizedPriceString = localizedPriceString };
 			products[id] = p;
 			return p;
 		}
@@ -40,10 +38,7 @@ namespace UnityEngine.Purchasing
 			else if (!AnswerPaid)
 				onFailed(p, PurchaseFailureReason.PaymentDeclined);
 			else
-			{
-				Paid.Add(id);
 				onPaid(p);
-			}
 		}
 	}
 }

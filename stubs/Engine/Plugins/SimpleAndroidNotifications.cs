@@ -14,7 +14,6 @@ namespace Assets.SimpleAndroidNotifications
 		{
 			public int id;
 			public DateTime due;
-			public string title, message;
 		}
 
 		public static readonly List<Scheduled> Pending = new List<Scheduled>();
@@ -22,7 +21,7 @@ namespace Assets.SimpleAndroidNotifications
 
 		public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon)
 		{
-			Scheduled n = new Scheduled { id = ++lastId, due = DateTime.Now + delay, title = title, message = message };
+			Scheduled n = new Scheduled { id = ++lastId, due = DateTime.Now + delay };
 			Pending.Add(n);
 			return n.id;
 		}

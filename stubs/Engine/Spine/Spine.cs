@@ -8,20 +8,17 @@ namespace Spine
 {
 	public class EventData
 	{
-		public string Name { get; private set; }
-		public EventData(string name) { Name = name; }
+		public string Name { get; }
 	}
 
 	public class Event
 	{
-		public EventData Data { get; private set; }
-		public Event(EventData data) { Data = data; }
+		public EventData Data { get; }
 	}
 
 	public class TrackEntry
 	{
 		public string AnimationName { get; internal set; }
-		public bool Loop { get; internal set; }
 	}
 
 	public class AnimationState
@@ -39,13 +36,13 @@ namespace Spine
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			return current[trackIndex] = new TrackEntry { AnimationName = animationName, Loop = loop };
+			return current[trackIndex] = new TrackEntry { AnimationName = animationName };
 		}
 
 		// Queued after the current animation, which never ends here: it only plays when the track is empty.
 		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
 		{
-			TrackEntry e = new TrackEntry { AnimationName = animationName, Loop = loop };
+			TrackEntry e = new TrackEntry { AnimationName = animationName };
 			if (!current.ContainsKey(trackIndex))
 				current[trackIndex] = e;
 			return e;
@@ -71,8 +68,7 @@ namespace Spine.Unity
 {
 	public class SkeletonDataAsset
 	{
-		public int Cleared { get; private set; }
-		public void Clear() { Cleared++; }
+		public void Clear() { }
 	}
 
 	public class SkeletonRenderer : UnityEngine.MonoBehaviour

@@ -9,8 +9,8 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum RuntimePlatform { WindowsPlayer = 2, IPhonePlayer = 8, LinuxPlayer = 13 }
+	public enum DeviceType { Handheld = 1, Desktop = 3 }
 
 	public static class Application
 	{
@@ -18,20 +18,16 @@ namespace UnityEngine
 		public static string dataPath => Path.Combine(EngineHost.PersistentDataPath, "Data");   // the player's own data folder, not the saves
 		public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : RuntimePlatform.LinuxPlayer;
 		public static string version => EngineHost.Version;
-		public static bool isPlaying => true;
-		public static int targetFrameRate { get; set; } = -1;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 		public static void Quit() { EngineHost.QuitRequested = true; PlayerPrefs.Save(); }
 		public static void OpenURL(string url) => EngineHost.OpenedUrls.Add(url);
-		public static void LoadLevel(string name) => SceneManager.LoadScene(name);
 		public static AsyncOperation LoadLevelAsync(string levelName) => SceneManager.LoadSceneAsync(levelName);
 	}
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 720;
-		public static int height { get; private set; } = 1280;
-		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+		public static int width { get; } = 720;
+		public static int height { get; } = 1280;
 	}
 
 	public static class SystemInfo
@@ -58,13 +54,12 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static int level { get; private set; }
-		public static void SetQualityLevel(int index) => level = index;
+		public static void SetQualityLevel(int index) { }
 	}
 
 	public static class PlayerPrefs
 	{
-		sealed class Store { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, float> floats { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
+		sealed class Store { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
 		static Store store;
 		static string File_ => Path.Combine(Application.persistentDataPath, "playerprefs.json");
 		static Store S
@@ -78,17 +73,14 @@ namespace UnityEngine
 			}
 		}
 		internal static void Forget() { store = null; SystemInfo.Forget(); }
-		static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
+		static void Remove(string key) { S.ints.Remove(key); S.strings.Remove(key); }
 
 		public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; }
-		public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; }
 		public static void SetString(string key, string value) { Remove(key); S.strings[key] = value ?? ""; }
-		public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-		public static void DeleteKey(string key) => Remove(key);
-		public static void DeleteAll() { S.ints.Clear(); S.floats.Clear(); S.strings.Clear(); }
+		public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.strings.ContainsKey(key);
+		public static void DeleteAll() { S.ints.Clear(); S.strings.Clear(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);

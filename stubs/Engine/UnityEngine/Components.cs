@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's built-in components without an engine behind them: Camera (orthographic maths only),
 // AudioSource, Animator, renderers, ParticleSystem, Rigidbody2D and colliders. They hold their values; nothing is
 // drawn, played or simulated. Physics contacts are sent by the host (EngineHost.SendCollision / SendTrigger).
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -40,20 +39,16 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
-		public void Play() { isPlaying = clip != null; time = 0; }
-		public void Stop() { isPlaying = false; time = 0; }
-		public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
-		public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
+		public void Play() { time = 0; }
+		public void Stop() { time = 0; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class Animator : Behaviour
 	{
-		public readonly Dictionary<string, int> integers = new Dictionary<string, int>();
-		public string lastTrigger { get; private set; }
-		public void SetInteger(string name, int value) => integers[name] = value;
-		public void SetTrigger(string name) => lastTrigger = name;
+		public void SetInteger(string name, int value) { }
+		public void SetTrigger(string name) { }
 	}
 
 	public class Renderer : Component
@@ -73,9 +68,8 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public Vector3[] positions = new Vector3[0];
-		public void SetVertexCount(int count) => System.Array.Resize(ref positions, count);
-		public void SetPosition(int index, Vector3 position) => positions[index] = position;
+		public void SetVertexCount(int count) { }
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	public class ParticleSystem : Component
@@ -84,8 +78,7 @@ namespace UnityEngine
 		public float startSize { get; set; } = 1f;
 		public float emissionRate { get; set; } = 10f;
 		public Color startColor { get; set; } = Color.white;
-		public float simulatedTime { get; private set; }
-		public void Simulate(float t, bool withChildren, bool restart) => simulatedTime = restart ? t : simulatedTime + t;
+		public void Simulate(float t, bool withChildren, bool restart) { }
 	}
 
 	public class Rigidbody2D : Component
@@ -95,13 +88,10 @@ namespace UnityEngine
 		public float gravityScale { get; set; } = 1f;
 		public float drag { get; set; }
 		public float angularVelocity { get; set; }
-		public bool sleeping { get; private set; }
-		public Vector2 force { get; private set; }
-		public float torque { get; private set; }
-		public void Sleep() => sleeping = true;
-		public void WakeUp() => sleeping = false;
-		public void AddForce(Vector2 f) { force += f; sleeping = false; }
-		public void AddTorque(float t) { torque += t; sleeping = false; }
+		public void Sleep() { }
+		public void WakeUp() { }
+		public void AddForce(Vector2 f) { }
+		public void AddTorque(float t) { }
 	}
 
 	public class Collider2D : Behaviour { }
@@ -126,18 +116,12 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public static implicit operator bool(RaycastHit2D h) => h.collider != null;
 	}
 
 	public static class Physics2D
 	{
 		public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-		public static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			var k = (System.Math.Min(layer1, layer2), System.Math.Max(layer1, layer2));
-			if (ignore) ignoredLayers.Add(k); else ignoredLayers.Remove(k);
-		}
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
 		// No physics: a hit is the nearest active collider object within half a unit (scaled) of the origin.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => new RaycastHit2D { collider = Runtime.HitTest(origin)?.GetComponents<Collider2D>().FirstOrDefault(c => c.enabled) };
 	}

@@ -41,8 +41,8 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Runtime.Reset(); Input.Reset(); Resources.cache.Clear(); PlayerPrefs.Forget();
-			Time.t = Time.ut = 0; Time.scale = 1f; Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0;
-			QuitRequested = false; OpenedUrls.Clear(); Errors.Clear(); EventSystems.EventSystem.pointerOverUI = false;
+			Time.t = 0; Time.scale = 1f; Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0;
+			QuitRequested = false; OpenedUrls.Clear(); Errors.Clear();
 		}
 
 		public static T CreateBlank<T>(string name) where T : Object => (T)CreateBlank(typeof(T), name);
@@ -86,7 +86,6 @@ namespace UnityEngine
 		{
 			foreach (var m in Runtime.Live()) { Runtime.Send(m, "OnApplicationFocus", focus); Runtime.Send(m, "OnApplicationPause", !focus); }
 		}
-		public static void SetPointerOverUI(bool over) => EventSystems.EventSystem.pointerOverUI = over;
 
 		public static void SendCollision(GameObject a, GameObject b)
 		{

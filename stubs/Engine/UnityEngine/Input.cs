@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, LeftArrow = 276, RightArrow = 275, UpArrow = 273, DownArrow = 274 }
+	public enum KeyCode { Escape = 27 }
 
 	public struct Touch
 	{
@@ -15,7 +15,7 @@ namespace UnityEngine
 	{
 		internal static readonly bool[] down = new bool[3], up = new bool[3];
 		static readonly bool[] held = new bool[3], pDown = new bool[3], pUp = new bool[3];
-		static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
 		internal static Touch[] touches = new Touch[0];
 
@@ -23,12 +23,10 @@ namespace UnityEngine
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static int touchCount => touches.Length;
 		public static Touch GetTouch(int index) => touches[index];
-		public static bool GetMouseButton(int button) => held[button] || down[button];
 		public static bool GetMouseButtonDown(int button) => down[button];
 		public static bool GetMouseButtonUp(int button) => up[button];
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 
 		internal static void SetMouse(Vector3 pos, bool isDown)
 		{
@@ -40,13 +38,13 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			for (int i = 0; i < 3; i++) { down[i] = pDown[i]; up[i] = pUp[i]; pDown[i] = pUp[i] = false; }
-			keysUp = keys; keys = pendingKeys; pendingKeys = new HashSet<KeyCode>();
+			keys = pendingKeys; pendingKeys = new HashSet<KeyCode>();
 		}
 
 		internal static void Reset()
 		{
 			for (int i = 0; i < 3; i++) down[i] = up[i] = held[i] = pDown[i] = pUp[i] = false;
-			keys.Clear(); keysUp.Clear(); pendingKeys.Clear(); touches = new Touch[0]; mousePosition = Vector3.zero; multiTouchEnabled = true;
+			keys.Clear(); pendingKeys.Clear(); touches = new Touch[0]; mousePosition = Vector3.zero; multiTouchEnabled = true;
 		}
 	}
 }

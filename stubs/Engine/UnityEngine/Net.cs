@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 	}
 
 	// A form POST (application/x-www-form-urlencoded).
@@ -26,7 +25,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		volatile bool done;
-		string err;
 		byte[] data = new byte[0];
 
 		// The request is made at once and waited for, so a run of frames is the same whatever the
@@ -38,14 +36,11 @@ namespace UnityEngine
 				var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form?.fields ?? new List<KeyValuePair<string, string>>()) };
 				using var resp = http.Send(request);
 				data = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-				if (!resp.IsSuccessStatusCode) err = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 			}
-			catch (Exception e) { err = e.Message; data = new byte[0]; }
+			catch (Exception) { data = new byte[0]; }
 			finally { done = true; }
 		}
 		public bool isDone => done;
-		public string error => done ? err : null;
-		public byte[] bytes => done ? data : new byte[0];
 		public string text => done ? Encoding.UTF8.GetString(data) : "";
 		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 	}

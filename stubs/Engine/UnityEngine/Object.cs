@@ -47,7 +47,6 @@ namespace UnityEngine
 		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 	}
 
 	public class Behaviour : Component
@@ -68,10 +67,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) => Runtime.StopCoroutines(this, c => c.method == methodName);
 		public void StopCoroutine(IEnumerator routine) => Runtime.StopCoroutines(this, c => c.root == routine);
-		public void StopCoroutine(Coroutine routine) => Runtime.StopCoroutines(this, c => c == routine);
-		public void StopAllCoroutines() => Runtime.StopCoroutines(this, c => true);
-		public void Invoke(string methodName, float time) => Runtime.Invoke(this, methodName, time);
-		public void CancelInvoke() => Runtime.CancelInvoke(this, null);
 	}
 
 	public sealed class GameObject : Object
@@ -84,7 +79,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false) { foreach (var t in components) AddComponent(t); }
 		internal GameObject(string name, bool asset)
 		{
 			this.name = name; this.asset = asset;

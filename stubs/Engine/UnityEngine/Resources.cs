@@ -45,18 +45,15 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] data = new byte[0];
-		public TextAsset() { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		public string text => Encoding.UTF8.GetString(data);
-		public byte[] bytes => data;
 		public override string ToString() => text;
 		internal static TextAsset Read(string file) => new TextAsset { data = File.ReadAllBytes(file), name = Path.GetFileNameWithoutExtension(file) };
 	}
 
 	public class AudioClip : Object { }
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureWrapMode { Clamp = 1 }
 	public enum RenderTextureFormat { ARGB32 = 0 }
 
 	public class Texture : Object
@@ -82,10 +79,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
 	}
 
 	public static class Graphics { public static void Blit(Texture source, RenderTexture dest) { } }
@@ -93,8 +87,7 @@ namespace UnityEngine
 	public enum CursorMode { Auto, ForceSoftware }
 	public static class Cursor
 	{
-		public static Texture2D texture { get; private set; }
-		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => Cursor.texture = texture;
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
 	}
 
 	public enum TextAnchor { UpperLeft }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player itself: the scene graph, script messages (Awake ... OnDestroy), the frame loop,
-// coroutines, Invoke, Destroy, Instantiate, scene loading and the placeholder rule for missing scene data.
+// coroutines, Destroy, Instantiate, scene loading and the placeholder rule for missing scene data.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,7 +30,6 @@ namespace UnityEngine
 		static readonly List<Component> built = new List<Component>();
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly List<(Object o, double at)> destroyLater = new List<(Object, double)>();
-		static readonly List<(MonoBehaviour mb, string m, double at)> invokes = new List<(MonoBehaviour, string, double)>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static bool building;
 		internal static string activeScene = "";
@@ -43,7 +42,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
-			objects.Clear(); coroutines.Clear(); built.Clear(); destroyQueue.Clear(); destroyLater.Clear(); invokes.Clear();
+			objects.Clear(); coroutines.Clear(); built.Clear(); destroyQueue.Clear(); destroyLater.Clear();
 			building = false; activeScene = ""; fixedAcc = 0; pendingScene = null; pendingOp = null; mouseTarget = null;
 		}
 
@@ -146,7 +145,7 @@ namespace UnityEngine
 			else o.destroyed = true;
 		}
 
-		// ---- coroutines and Invoke
+		// ---- coroutines
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator e, string method)
 		{
 			if (e == null) return null;
@@ -203,9 +202,6 @@ namespace UnityEngine
 			foreach (var co in coroutines) if (co.owner == (object)mb && match(co)) co.done = true;
 		}
 
-		internal static void Invoke(MonoBehaviour mb, string m, float t) => invokes.Add((mb, m, Time.t + t));
-		internal static void CancelInvoke(MonoBehaviour mb, string m) => invokes.RemoveAll(i => i.mb == (object)mb && (m == null || i.m == m));
-
 		// ---- the frame
 		internal static List<MonoBehaviour> Live()
 		{
@@ -218,7 +214,7 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = EngineHost.FrameTime; Time.ut += EngineHost.FrameTime;
+			Time.unscaledDeltaTime = EngineHost.FrameTime;
 			Time.deltaTime = EngineHost.FrameTime * Time.scale; Time.t += Time.deltaTime;
 			if (pendingOp != null) pendingOp.progress = 0.9f;
 			Input.BeginFrame();
@@ -229,7 +225,6 @@ namespace UnityEngine
 				foreach (var m in Live()) if (m.started && Ok(m)) Send(m, "FixedUpdate");
 			foreach (var m in Live()) if (m.started && Ok(m)) Send(m, "Update");
 			RunCoroutines(false);
-			foreach (var i in invokes.Where(i => Time.t >= i.at - 1e-6).ToList()) { invokes.Remove(i); if (!i.mb.destroyed) Send(i.mb, i.m); }
 			foreach (var m in Live()) if (m.started && Ok(m)) Send(m, "LateUpdate");
 			RunCoroutines(true);
 			foreach (var d in destroyLater.Where(d => Time.t >= d.at - 1e-6).ToList()) { destroyLater.Remove(d); Destroy(d.o, 0); }

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+	public enum ThreadPriority { BelowNormal = 1, High = 4 }
 
 	public class AsyncOperation : YieldInstruction
 	{

@@ -6,13 +6,11 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double t, ut;
+		internal static double t;
 		internal static float scale = 1f;
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time => (float)t;
-		public static float unscaledTime => (float)ut;
-		public static float realtimeSinceStartup => (float)ut;
 		public static int frameCount { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = EngineHost.FrameTime;
 		public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
@@ -22,7 +20,6 @@ namespace UnityEngine
 	{
 		static void Write(string kind, object m) => Console.Error.WriteLine(kind + m);
 		public static void Log(object message) { if (EngineHost.Verbose) Write("", message); }
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogWarning(object message) { if (EngineHost.Verbose) Write("Warning: ", message); }
 		public static void LogError(object message) { Keep(message?.ToString()); Write("Error: ", message); }
 		public static void LogException(Exception e) { Keep(e.ToString()); Write("Exception: ", e); }
@@ -34,6 +31,4 @@ namespace UnityEngine
 	public class WaitForEndOfFrame : YieldInstruction { }
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.UI (Button, Image, Text), UnityEngine.Events (UnityEvent, UnityAction) and
-// UnityEngine.EventSystems.EventSystem: values only; a click is onClick.Invoke(); the pointer is over UI
-// only when the host says so (EngineHost.SetPointerOverUI).
-using System.Collections.Generic;
+// UnityEngine.EventSystems.EventSystem: values only; no click reaches a Button and the pointer is never over UI.
 
 namespace UnityEngine.Events
 {
@@ -9,9 +7,7 @@ namespace UnityEngine.Events
 
 	public class UnityEvent
 	{
-		readonly List<UnityAction> calls = new List<UnityAction>();
-		public void AddListener(UnityAction call) => calls.Add(call);
-		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+		public void AddListener(UnityAction call) { }
 	}
 }
 
@@ -19,7 +15,7 @@ namespace UnityEngine.UI
 {
 	public class Selectable : MonoBehaviour
 	{
-		public enum Transition { None, ColorTint, SpriteSwap, Animation }
+		public enum Transition { None, ColorTint }
 		public Transition transition { get; set; } = Transition.ColorTint;
 		Image img;
 		public Image image { get => img ?? GetComponent<Image>(); set => img = value; }
@@ -40,14 +36,13 @@ namespace UnityEngine.EventSystems
 {
 	public class EventSystem : MonoBehaviour
 	{
-		internal static bool pointerOverUI;
 		static EventSystem live, fallback;
 		// The enabled EventSystem of the scene; a detached one when the scene has none.
 		public static EventSystem current => live ? live : (fallback ? fallback : fallback = EngineHost.CreateBlank<EventSystem>("EventSystem"));
 		void OnEnable() => live = this;
 		void OnDisable() { if (live == this) live = null; }
-		public bool IsPointerOverGameObject() => pointerOverUI;
-		public bool IsPointerOverGameObject(int pointerId) => pointerOverUI;
+		public bool IsPointerOverGameObject() => false;
+		public bool IsPointerOverGameObject(int pointerId) => false;
 	}
 }
 
