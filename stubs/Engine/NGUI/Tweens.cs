@@ -3,6 +3,7 @@
 // unscaled time with ignoreTimeScale), applies it each frame, then applies `to`, disables itself and
 // runs onFinished once.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -68,48 +69,51 @@ public abstract class UITweener : MonoBehaviour
 	}
 }
 
-public class TweenAlpha : UITweener
+// A tween of one float value (the stand-ins' own base of TweenAlpha and TweenVolume).
+public abstract class FloatTweener : UITweener
 {
 	public float from = 1f;
 	public float to = 1f;
-	float mAlpha = 1f;
 
-	// The alpha of the widget or panel on this object (kept here when there is none).
-	public float value
-	{
-		get
-		{
-			UIRect r = Rect();
-			return r != null ? r.alpha : mAlpha;
-		}
-		set
-		{
-			mAlpha = value;
-			UIRect r = Rect();
-			if (r != null)
-				r.alpha = value;
-		}
-	}
-
-	UIRect Rect()
-	{
-		UIRect[] found = GetComponents<UIRect>();
-		return found.Length > 0 ? found[0] : null;
-	}
+	public abstract float value { get; set; }
 
 	protected override void OnUpdate(float factor)
 	{
 		value = Mathf.Lerp(from, to, factor);
 	}
 
-	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+	protected static T Begin<T>(GameObject go, float duration, float target) where T : FloatTweener
 	{
-		TweenAlpha comp = Begin<TweenAlpha>(go, duration);
+		T comp = Begin<T>(go, duration);
 		comp.from = comp.value;
-		comp.to = alpha;
+		comp.to = target;
 		comp.FinishIfInstant();
 		return comp;
 	}
+}
+
+public class TweenAlpha : FloatTweener
+{
+	float mAlpha = 1f;
+
+	// The alpha of the widget or panel on this object (kept here when there is none).
+	public override float value
+	{
+		get
+		{
+			UIRect r = GetComponents<UIRect>().FirstOrDefault();
+			return r != null ? r.alpha : mAlpha;
+		}
+		set
+		{
+			mAlpha = value;
+			UIRect r = GetComponents<UIRect>().FirstOrDefault();
+			if (r != null)
+				r.alpha = value;
+		}
+	}
+
+	public static TweenAlpha Begin(GameObject go, float duration, float alpha) => Begin<TweenAlpha>(go, duration, alpha);
 }
 
 public class TweenPosition : UITweener
@@ -134,44 +138,25 @@ public class TweenScale : UITweener
 	}
 }
 
-public class TweenVolume : UITweener
+public class TweenVolume : FloatTweener
 {
-	public float from = 0f;
-	public float to = 1f;
+	public TweenVolume() { from = 0f; }
 
 	// The volume of the AudioSource on this object (0 when there is none).
-	public float value
+	public override float value
 	{
 		get
 		{
-			AudioSource s = Source();
+			AudioSource s = GetComponents<AudioSource>().FirstOrDefault();
 			return s != null ? s.volume : 0f;
 		}
 		set
 		{
-			AudioSource s = Source();
+			AudioSource s = GetComponents<AudioSource>().FirstOrDefault();
 			if (s != null)
 				s.volume = Mathf.Clamp01(value);
 		}
 	}
 
-	AudioSource Source()
-	{
-		AudioSource[] found = GetComponents<AudioSource>();
-		return found.Length > 0 ? found[0] : null;
-	}
-
-	protected override void OnUpdate(float factor)
-	{
-		value = Mathf.Lerp(from, to, factor);
-	}
-
-	public static TweenVolume Begin(GameObject go, float duration, float targetVolume)
-	{
-		TweenVolume comp = Begin<TweenVolume>(go, duration);
-		comp.from = comp.value;
-		comp.to = targetVolume;
-		comp.FinishIfInstant();
-		return comp;
-	}
+	public static TweenVolume Begin(GameObject go, float duration, float targetVolume) => Begin<TweenVolume>(go, duration, targetVolume);
 }

@@ -1,6 +1,6 @@
 // Stand-in for NGUI's widgets (UIRect, UIWidget, UISprite, UI2DSprite, UILabel, UIPanel, UIFont, NGUIText):
 // they hold text, sprite name, colour, alpha, width and fill; nothing is drawn. (The values live in private
-// fields that are not marked serialized, so the placeholder rule does not fill a label's font or a sprite.)
+// fields, or auto-properties, that are not marked serialized, so the placeholder rule does not fill a label's font or a sprite.)
 using UnityEngine;
 
 public static class NGUIText
@@ -26,20 +26,15 @@ public class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-	Color mColor = Color.white;
 	int mWidth = 100;
 
-	public Color color
-	{
-		get { return mColor; }
-		set { mColor = value; }
-	}
+	public Color color { get; set; } = Color.white;
 
 	// A widget's alpha is its colour's alpha.
 	public override float alpha
 	{
-		get { return mColor.a; }
-		set { mColor.a = Mathf.Clamp01(value); }
+		get { return color.a; }
+		set { Color c = color; c.a = Mathf.Clamp01(value); color = c; }
 	}
 
 	public int width
@@ -67,31 +62,17 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-	string mSpriteName = "";
-
-	public string spriteName
-	{
-		get { return mSpriteName; }
-		set { mSpriteName = value; }
-	}
+	public string spriteName { get; set; } = "";
 }
 
 public class UI2DSprite : UIBasicSprite
 {
-	Sprite mSprite;
-
-	public Sprite sprite2D
-	{
-		get { return mSprite; }
-		set { mSprite = value; }
-	}
+	public Sprite sprite2D { get; set; }
 }
 
 public class UILabel : UIWidget
 {
 	string mText = "";
-	UIFont mFont;
-	NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
 
 	public string text
 	{
@@ -99,26 +80,11 @@ public class UILabel : UIWidget
 		set { mText = value ?? ""; }
 	}
 
-	public UIFont bitmapFont
-	{
-		get { return mFont; }
-		set { mFont = value; }
-	}
-
-	public NGUIText.Alignment alignment
-	{
-		get { return mAlignment; }
-		set { mAlignment = value; }
-	}
+	public UIFont bitmapFont { get; set; }
+	public NGUIText.Alignment alignment { get; set; }
 }
 
 public class UIPanel : UIRect
 {
-	Vector2 mClipOffset;
-
-	public Vector2 clipOffset
-	{
-		get { return mClipOffset; }
-		set { mClipOffset = value; }
-	}
+	public Vector2 clipOffset { get; set; }
 }
