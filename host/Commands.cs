@@ -54,7 +54,7 @@ static class Commands
 					EngineHost.SetFocus(a[1] == "on");
 					EngineHost.Step();
 					return "focus " + a[1];
-				case "quit": EngineHost.QuitRequested = true; return "bye";
+				case "quit": Application.Quit(); return "bye";   // as the player quitting: PlayerPrefs are written
 			}
 			return "error: unknown command: " + line;
 		}

@@ -44,11 +44,10 @@ static class Program
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
-			if (line.Trim() == "quit") break;
 			string result = GameHost.Execute(line);
 			if (result.Length > 0) Console.WriteLine(result);
 		}
-		PlayerPrefs.Save();	// as Unity does when the player quits
+		if (!EngineHost.QuitRequested) PlayerPrefs.Save();	// the input ended: the player closed the game
 		return 0;
 	}
 }

@@ -6,15 +6,9 @@ using UnityEngine;
 // turns into (81). Cleared when a level is unloaded. Nothing in the game reads the map back,
 // so nothing is kept.
 public class TriggerMap {
-	// A target linked to the switch id.
-	public void add(GameObject obj, int id)
+	// A target linked to the switch id, or the switch itself.
+	public void add(GameObject obj, int id, bool isSwitch = false)
 	{
-		add(obj, id, -1, false);
-	}
-
-	public void add(GameObject obj, int id, bool isSwitch)
-	{
-		add(obj, id, -1, isSwitch);
 	}
 
 	public void add(GameObject obj, int id, int type, bool isSwitch)

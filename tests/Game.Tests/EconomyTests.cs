@@ -23,10 +23,7 @@ namespace Game.Tests
 		void Start(Action<PlayerData> save = null, params (string field, string value)[] xml)
 		{
 			if (save == null)
-			{
 				Do("quit");
-				PlayerPrefs.Save();   // as Unity does when the player quits
-			}
 			folder = Fresh(save == null ? folder : null, () =>
 			{
 				if (save == null) return;
@@ -192,9 +189,11 @@ namespace Game.Tests
 			Assert.Equal("x 110", Text("UI_Camera/GetPopup(Clone)/Items0/txt_EA"));
 
 			// The one-day infinity, then the package (gems, hints, no ads, infinity for good).
+			StoreStandIn.AnswerPaid = true;
 			Do("press " + Shop + "SpecialGrid/SpecialItem1/Goods_BuyButton");
 			Assert.True(Data.pData.IsInfStamina());
 			Assert.True(Find("Stamina/img_Infinity").activeSelf);
+			StoreStandIn.AnswerPaid = true;
 			Do("press " + Shop + "SpecialGrid/SpecialItem3/Goods_BuyButton");
 			Assert.Equal((410L, 10), (Data.pData.GetCash(), Data.pData.GetItemCount(0)));
 			Assert.True(Data.pData.PurchasedGame() && Data.pData.IsPermInfStamina());

@@ -35,7 +35,7 @@ namespace Game.Tests
 		public void WithTheServerStoppedTheStartShowsTheDisconnectNoticeAndGoesOn()
 		{
 			Reset();
-			GameHost.Start(NewFolder(), "http://127.0.0.1:1/");
+			GameHost.Start(NewFolder(), $"http://{System.Net.IPAddress.Loopback}:{FreePort()}/");
 			Do("run 2");
 			Assert.Equal("PreLoad", Scene);
 			Assert.Equal(S(0, 25), Text("UI_Camera/NoticePopup(Clone)/txt_Description"));

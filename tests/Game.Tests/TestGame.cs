@@ -22,20 +22,29 @@ namespace Game.Tests
 	// What the test classes share: one server stand-in for the run, a fresh start of the game and the command helper.
 	public static class TestGame
 	{
-		// The server stand-in (GameServer.dll on a free loopback port), started at first use and killed when the tests end.
+		// The server stand-in (GameServer.dll on a free loopback port), started at first use and killed when the tests end;
+		// its address is the one it says it listens on.
 		static readonly Lazy<string> url = new Lazy<string>(() =>
+		{
+			var server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {FreePort()}")
+				{ RedirectStandardOutput = true, UseShellExecute = false });
+			AppDomain.CurrentDomain.ProcessExit += (_, _) => { server.Kill(); server.WaitForExit(); };
+			const string listening = "listening on ";
+			string line = server.StandardOutput.ReadLine();
+			Assert.StartsWith(listening, line);
+			return line.Substring(listening.Length);
+		});
+		public static string Url => url.Value;
+
+		// A loopback port that nothing listens on.
+		public static int FreePort()
 		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
-			var server = Process.Start(new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {port}")
-				{ RedirectStandardOutput = true, UseShellExecute = false });
-			AppDomain.CurrentDomain.ProcessExit += (_, _) => { server.Kill(); server.WaitForExit(); };
-			Assert.StartsWith("listening", server.StandardOutput.ReadLine());
-			return $"http://127.0.0.1:{port}/";
-		});
-		public static string Url => url.Value;
+			return port;
+		}
 
 		// The game's statics as its types first set them (with a copy of each array's and list's items), taken
 		// when the test assembly loads, before any test runs the game.

@@ -58,15 +58,6 @@ public abstract class UITweener : MonoBehaviour
 		comp.enabled = true;
 		return comp;
 	}
-
-	// With no time to run, the end value is applied at once and the tween stays off.
-	protected void FinishIfInstant()
-	{
-		if (duration > 0f)
-			return;
-		OnUpdate(1f);
-		enabled = false;
-	}
 }
 
 // A tween of one float value (the stand-ins' own base of TweenAlpha and TweenVolume).
@@ -87,7 +78,12 @@ public abstract class FloatTweener : UITweener
 		T comp = Begin<T>(go, duration);
 		comp.from = comp.value;
 		comp.to = target;
-		comp.FinishIfInstant();
+		// With no time to run, the end value is applied at once and the tween stays off.
+		if (duration <= 0f)
+		{
+			comp.OnUpdate(1f);
+			comp.enabled = false;
+		}
 		return comp;
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (the billing service): a store of products by id with their price text. A purchase
-// answers UNPAID unless a test's own code sets StoreStandIn.AnswerPaid; nothing in the game or host does.
+// answers UNPAID unless a test's own code set StoreStandIn.AnswerPaid just before it; that one purchase uses the
+// paid answer up. Nothing in the game or host sets it.
 using System;
 using System.Collections.Generic;
 
@@ -38,7 +39,10 @@ namespace UnityEngine.Purchasing
 			else if (!AnswerPaid)
 				onFailed(p, PurchaseFailureReason.PaymentDeclined);
 			else
+			{
+				AnswerPaid = false;
 				onPaid(p);
+			}
 		}
 	}
 }

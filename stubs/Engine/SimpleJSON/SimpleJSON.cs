@@ -44,12 +44,7 @@ namespace SimpleJSON
 			{
 				if (!exists) return 0;
 				if (element.ValueKind == JsonValueKind.Array) return element.GetArrayLength();
-				if (element.ValueKind == JsonValueKind.Object)
-				{
-					int n = 0;
-					foreach (JsonProperty p in element.EnumerateObject()) n++;
-					return n;
-				}
+				if (element.ValueKind == JsonValueKind.Object) return element.GetPropertyCount();
 				return 0;
 			}
 		}

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static string[] BuildScenes = new string[0];
 		public static Action<string> SceneBuilder;
 		public static bool QuitRequested;
-		public static bool Verbose;
 		public static string Version = "1.0";                        // backs Application.version
 		public static readonly List<string> OpenedUrls = new List<string>(); // Application.OpenURL calls
 		public static readonly List<string> Errors = new List<string>();     // Debug.LogError / LogException messages

@@ -24,7 +24,6 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		volatile bool done;
 		byte[] data = new byte[0];
 
 		// The request is made at once and waited for, so a run of frames is the same whatever the
@@ -38,10 +37,9 @@ namespace UnityEngine
 				data = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
 			}
 			catch (Exception) { data = new byte[0]; }
-			finally { done = true; }
 		}
-		public bool isDone => done;
-		public string text => done ? Encoding.UTF8.GetString(data) : "";
+		public bool isDone => true;
+		public string text => Encoding.UTF8.GetString(data);
 		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 	}
 

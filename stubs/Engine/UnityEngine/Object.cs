@@ -105,8 +105,7 @@ namespace UnityEngine
 		{
 			foreach (var c in comps) if (t.IsInstanceOfType(c) && !c.destroyed) return c;
 			if (!placeholder || t.IsAbstract || t.IsInterface || !typeof(Component).IsAssignableFrom(t)) return null;
-			var nc = AddComponent(t, true);
-			return nc;
+			return AddComponent(t, true);
 		}
 		public T[] GetComponents<T>() => comps.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 		public T GetComponentInChildren<T>()

@@ -275,7 +275,7 @@ namespace UnityEngine
 			finally { building = false; list = built.ToList(); built.Clear(); }
 			foreach (var c in list) c.deferred = false;
 			foreach (var c in list) if (!c.destroyed && !c.awoken && c.go.activeInHierarchy) { c.awoken = true; Send(c, "Awake"); }
-			foreach (var c in list) if (c is Behaviour b && b.enabled && !c.onEnabled && !c.destroyed && c.go.activeInHierarchy) { c.onEnabled = true; Send(c, "OnEnable"); }
+			foreach (var c in list) Activate(c);   // every Awake first, then the OnEnables
 		}
 
 		internal static GameObject FindActive(string path)

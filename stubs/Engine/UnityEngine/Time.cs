@@ -19,8 +19,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		static void Write(string kind, object m) => Console.Error.WriteLine(kind + m);
-		public static void Log(object message) { if (EngineHost.Verbose) Write("", message); }
-		public static void LogWarning(object message) { if (EngineHost.Verbose) Write("Warning: ", message); }
+		public static void Log(object message) { }
+		public static void LogWarning(object message) { }
 		public static void LogError(object message) { Keep(message?.ToString()); Write("Error: ", message); }
 		public static void LogException(Exception e) { Keep(e.ToString()); Write("Exception: ", e); }
 		static void Keep(string m) { var l = EngineHost.Errors; if (l.Count >= 1000) l.RemoveAt(0); l.Add(m); }
