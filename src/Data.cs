@@ -157,7 +157,7 @@ public class Data{
 
 	//App Review
 	public static void ReviewFinish() {
-		Global.bFinishReview = !Global.bFinishReview;
+		Global.bFinishReview = true;
 		PlayerPrefs.SetString("Review", Global.bFinishReview.ToString());
 	}
 

@@ -307,7 +307,7 @@ public class LevelManager : MonoBehaviour
 		}
 		
 		var info = new DirectoryInfo(fileLocation + "/Levels/");
-		FileInfo[] listxml = info.GetFiles();
+		FileInfo[] listxml = info.Exists ? info.GetFiles() : new FileInfo[0];   // no folder until the first save
 		
 		//스테이지 json파일 정렬을 위한 코드
 		Array.Sort(listxml, new LevelNumberComparer());

@@ -1426,11 +1426,9 @@ public class PopupManager : MonoBehaviour {
 
          info.totalRetry.text = Data.pData.playData["TotalRetries"].ToString();
          info.totalGetStars.text = Data.pData.playData["StarsCollected"].ToString();
-         // TimeSpan.Hours wraps at 24 and drops whole days. For example, 90000 s shows
-         // "01h:00m:00s".
          TimeSpan time = TimeSpan.FromSeconds ((double)Data.pData.playData["TotalPlayed"]);
          info.totalPlayTime.text = string.Format ("{0:D2}h:{1:D2}m:{2:D2}s",
-             time.Hours, 
+             (int)time.TotalHours, 
              time.Minutes, 
              time.Seconds);
          info.totalClearStage.text = Data.pData.playData["TotalStagesCleared"].ToString ();
@@ -1739,9 +1737,10 @@ public class PopupManager : MonoBehaviour {
          bGem = true;
          GetPopup (30, 0, 0, false, true);
 
-         // Throws if the settings popup was closed within those 2 s. This includes the path from
-         // the stamina popup, where Settings is not open.
-         GameObject.Find ("SettingPopup(Clone)").GetComponent<PopupInformation> ().ShareReward.SetActive (false);
+         // The settings popup may be closed by now, or never opened (the path from the stamina popup).
+         GameObject settingPopup = GameObject.Find ("SettingPopup(Clone)");
+         if (settingPopup != null)
+             settingPopup.GetComponent<PopupInformation> ().ShareReward.SetActive (false);
      }
 
      public void Contact(){

@@ -37,8 +37,7 @@ public class ShopGoods : MonoBehaviour
                     // second.
                     long remain = Data.staminaShop[GoodsNum].saleTime - DateTime.Now.Ticks;
                     TimeSpan time = TimeSpan.FromTicks(remain);
-                    // Hours wrap at a day, so a sale 25 hours away shows as 01:00:00.
-                    txt_Goods_Timer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds) + Global.Strings[7][13];
+                    txt_Goods_Timer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)time.TotalHours, time.Minutes, time.Seconds) + Global.Strings[7][13];
 
                     // Clearing bSale shows the normal price again and stops the countdown on later
                     // frames.
@@ -57,7 +56,7 @@ public class ShopGoods : MonoBehaviour
                 {
                     long remain = Data.solutionShop[GoodsNum].saleTime - DateTime.Now.Ticks;
                     TimeSpan time = TimeSpan.FromTicks(remain);
-                    txt_Goods_Timer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds) + Global.Strings[7][13];
+                    txt_Goods_Timer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)time.TotalHours, time.Minutes, time.Seconds) + Global.Strings[7][13];
 
                     if (remain <= 0)
                     {

@@ -132,6 +132,9 @@ namespace Game.Tests
 			Assert.Equal("+30%", sale.txt_Goods_Bonus.text);
 			Assert.True(sale.Goods_Hottime.activeSelf);   // the last card
 			Assert.False(shop.ShopSolutionGrid.transform.GetChild(2).GetComponent<ShopGoods>().Goods_Hottime.activeSelf);
+			Data.solutionShop[3].saleTime = DateTime.Now.AddHours(25).Ticks;   // a sale more than a day away keeps its days
+			Do("run 0.1");
+			Assert.Matches("^24:59:5\\d", sale.txt_Goods_Timer.text);
 			Assert.Equal("KRW 1,200", shop.ShopGemGrid.transform.GetChild(0).GetComponent<ShopGoods>().txt_Goods_Price.text);
 			var package = Find(Shop + "SpecialGrid/SpecialItem3").GetComponent<SpecialItems>();
 			Assert.Equal(("x 300", "x 10", "KRW 15,000"), (package.txt_Goods_GemEA.text, package.txt_Goods_SolutionEA.text, package.txt_Goods_Price.text));
@@ -296,12 +299,15 @@ namespace Game.Tests
 			Do("press " + lack + "LackStamina_btn_Like");
 			Do("run 1.5");
 			Assert.Equal(90, Data.pData.GetCash());
+			Assert.Empty(EngineHost.Errors);   // the settings popup is not open on this path
 			Assert.True(Data.pData.CheckShared() && Data.pData.CheckLiked());
 			Assert.False(Find(lack + "LackStamina_btn_Share").activeSelf || Find(lack + "LackStamina_btn_Like").activeSelf);
 
 			Do("call PopupManager PopupManager.ReviewQuestionPopup");
 			Do("press UI_Camera/ReviewPopup(Clone)/btn_No");
 			Do("call PopupManager PopupManager.ReviewQuestionPopup");
+			Do("press UI_Camera/ReviewPopup(Clone)/btn_Yes");
+			Do("call PopupManager PopupManager.ReviewQuestionPopup");   // asked again: a second Yes keeps it finished
 			Do("press UI_Camera/ReviewPopup(Clone)/btn_Yes");
 			Assert.Equal((1, true), (Global.nReviewCount, Global.bFinishReview));
 

@@ -175,6 +175,11 @@ namespace Game.Tests
 		public void SavedLevelsAreListedAndLoadBackWithTheirObjectsAndLinks()
 		{
 			Start();
+			Do("call MapEditor MapEditor.LoadLevels", "run 1");   // before any save: an empty list
+			Assert.Null(Find("LevelManager/Spacer/levelbutton(Clone)"));
+			Assert.Empty(EngineHost.Errors);
+			Do("call LevelManager LevelManager.Back", "run 3");
+			Assert.Equal("MapEditor", Scene);
 			MakeLevel();
 			Do("call MapEditor MapEditor.Save", "call MapEditor MapEditor.LoadLevels", "run 1");
 			Assert.Equal("MapEditorLevel", Scene);

@@ -186,9 +186,11 @@ namespace Game.Tests
 		public void SettingsShowTheProfileSaveTheOptionsAndChangeTheLanguage()
 		{
 			Menu();
+			Data.pData.playData["TotalPlayed"] = 90000;   // 25 hours
 			Do("call PopupManager PopupManager.Settings", "press " + Settings + "Setting_btn_Profile");
 			Assert.True(Active(Settings + "SettingMenu1"));
 			Assert.Equal("0", Text(Settings + "totalClearStage"));
+			Assert.StartsWith("25h:00m:", Text(Settings + "totalPlayTime"));
 			Do("press " + Settings + "Setting_btn_ProfileBack", "run 1", "press " + Settings + "Setting_btn_Setting");
 			Assert.False(Active(Settings + "SettingMenu1"));
 			Assert.Equal(S(0, 44) + Data.pData.GetUUID(), Text(Settings + "Setting_txt_UserInformation"));
