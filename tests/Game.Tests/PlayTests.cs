@@ -200,6 +200,24 @@ namespace Game.Tests
 			Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
 		}
 
+		// Next past the tutorials loads chapter 1's following levels from their own files: 1-4 opens with its help panel
+		// and its own inks, and the first level without a tutorial, 1-6, spends a stamina point on its clear.
+		[Fact]
+		public void NextFromTheLastTutorialPlaysOnThroughChapterOneAndAPlainLevelSpendsStamina()
+		{
+			Play(3);
+			for (int level = 4; level <= 6; level++)
+			{
+				PlayThrough("Goal(Clone)_2");
+				Do("call GameEngine GameEngine.NextLevel GameEngine/nextButton", "run 3", "call GameEngine GameEngine.FadeoutTitle GameEngine/LoadingPanel", "call GameEngine GameEngine.RemoveLoadingFrame GameEngine/LoadingPanel");
+				Assert.Equal("1 - " + level, Text("GameEngine/stageNum"));
+				if (level == 4) Assert.True(Active("TutorialManager/tutoPanel") && Text("GameEngine/ToggleWhite/Text") == "2");
+			}
+			int stamina = Data.pData.GetStamina();
+			PlayThrough("Star(Clone)_3", "Goal(Clone)_2");
+			Assert.Equal(stamina - 1, Data.pData.GetStamina());
+		}
+
 		[Fact]
 		public void AHintSpendsAnItemOnceAndMarksTheLevelAndWithoutItemsLeadsToTheShop()
 		{

@@ -94,8 +94,8 @@ namespace Game.Tests
 			Menu(2);
 			Do("call MainScene MainScene.OnClickChapter MainScene/Chapter_1", "run 2");
 			var buttons = Find("UI_Camera").transform.Cast<Transform>().Select(t => t.GetComponent<LevelButton>()).Where(b => b != null).ToArray();
-			Assert.Equal(3, buttons.Length);   // the chapter's three level files
-			Assert.Equal(new[] { true, true, false }, buttons.Select(b => b.unlocked));
+			Assert.Equal(18, buttons.Length);   // the chapter's 18 level files
+			Assert.Equal(Enumerable.Range(0, 18).Select(i => i < 2), buttons.Select(b => b.unlocked));
 			Assert.Equal("1", buttons[0].LevelText.text);
 			Assert.Equal(new[] { "Img_Star", "Img_Star", "Img_Star_Gray" }, new[] { buttons[0].Star1, buttons[0].Star2, buttons[0].Star3 }.Select(s => s.GetComponent<UISprite>().spriteName));
 			Assert.True(buttons[2].img_Lock.activeSelf);
