@@ -69,5 +69,11 @@ public static class Prefabs
 		settings.Setting_btn_Quality_High.name = "Resolution_High";
 		foreach (var share in new[] { settings.Setting_btn_ShareFacebook, settings.Setting_btn_ShareTwitter, settings.Setting_btn_ShareInstagram, settings.Setting_btn_ShareEtc })
 			share.name = share.name.Replace("Setting_", "");
+		// The options page paints the sound toggles by these fields; PromotionLink tells the exit popup's links by name.
+		settings.BGMButton = settings.Setting_btn_BGM;
+		settings.SFXButton = settings.Setting_btn_SFX;
+		var exit = Popup("ExitPopup");
+		exit.Exit_Promotion_1.name = "btn_Promotion_1";
+		exit.Exit_Promotion_2.name = "btn_Promotion_2";
 	}
 }

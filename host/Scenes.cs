@@ -4,6 +4,7 @@
 // of every scene is left to the engine's placeholders.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Scenes
@@ -124,7 +125,6 @@ public static class Scenes
 				Elements<GameObject>(engine, "Backgrounds", chapters);
 				Elements<GameObject>(engine, "ChallengeBackgrounds", challenges);
 				var tutorial = made["TutorialManager"].GetComponent<Tutorial>();
-				Elements<UIButton>(tutorial, "buttons", 12);
 				tutorial.HintTuto = Resources.Load<GameObject>("Prefabs/HintTutorial");   // Backbutton knows its clone by name
 				// The ink buttons, eraser and play button go by name (ToggleInk_temp, Tutorial.SetDefaultColor); each
 				// colour draws dots of its own prefab (white's is "BlackInk"), which carries the eraser's Destroy script.
@@ -136,6 +136,15 @@ public static class Scenes
 				}
 				engine.eraser = engine.transform.Find("ToggleGameEraser").GetComponent<UIButton>();
 				engine.play = engine.transform.Find("TogglePlay").GetComponent<UIButton>();
+				// The tutorial's controls are these (Tutorial.SetDefaultColor): [0] play, [1]-[4] speed, retry, hint
+				// (bHintAble reads [3]) and menu, [5]-[10] the inks in button order, [11] the eraser.
+				tutorial.buttons = new[] { "TogglePlay", "speedButton", "playPhaseRetry", "menuButtons2", "menuButtons0" }.Concat(inks.Select(i => "Toggle" + i))
+					.Append("ToggleGameEraser").Select(b => engine.transform.Find(b).GetComponent<UIButton>()).ToArray();
+				// The level camera is the main one, which drawing and erasing read, at the default scale and where
+				// CameraMove's reset stands it (StartCamera then sets its x).
+				engine.LevelCam = made["Main Camera"].GetComponent<Camera>();
+				engine.LevelCam.orthographicSize = Global.fCamScale;
+				engine.LevelCam.transform.position = new Vector3(18f, -10.2f, -15f);
 				// The popups and notices that the scripts show with SetActive(true) start hidden.
 				foreach (var hidden in new[] { "HomePopup", "hintPopup", "infficientHint", "SelectRetry", "notEnoughStroke",
 					"hintTextBox", "failHintTextBox", "hintImage", "hintBlack", "GuideImage" })
@@ -167,6 +176,14 @@ public static class Scenes
 				foreach (var button in new[] { "TogglePlayer", "ToggleBlock", "ToggleBluePortal", "ToggleStar", "ToggleEraser", "ToggleWarp_Enter",
 					"ToggleWarp_Out", "LinkObjects", "MinusDrag", "PlusDrag", "MinusGravity", "PlusGravity", "MinusMap", "PlusMap" })
 					editor.transform.Find(button);
+				// The terrain list's tools (ToggleTerrains), which ToggleEditObject also tells by name: the ObjectState
+				// names past those buttons, some spelled otherwise.
+				var spelled = new Dictionary<string, string> { ["angleBlock_right"] = "AngleBlock_Right", ["angleBlock_left"] = "AngleBlock_Left",
+					["angleBlock_downright"] = "AngleBlock_DownRight", ["angleBlock_downleft"] = "AngleBlock_DownLeft", ["Spring"] = "ToggleSpring",
+					["spike_air"] = "air_spike", ["Gravity"] = "ToggleGravity", ["Yellowbar_DiagLeft"] = "YellowBar_DiagLeft",
+					["Yellowbar_DiagRight"] = "YellowBar_DiagRight", ["BrickCracked_1"] = "BrickCracked", ["BrickCracked_2"] = "BrickCracked2" };
+				foreach (var tool in Enum.GetNames(typeof(Global.ObjectState)).Skip(5).Except(new[] { "warp_enter", "warp_out", "LinkObjects" }))
+					editor.transform.Find("terrainList/" + (spelled.TryGetValue(tool, out var name) ? name : tool.Replace("minus", "-")));
 				break;
 		}
 	}

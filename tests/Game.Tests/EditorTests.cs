@@ -206,11 +206,18 @@ namespace Game.Tests
 		{
 			Start();
 			MakeLevel();
+			Place("terrainList/spike_up", (7, 2));   // the terrain list's tools
+			Place("terrainList/air_spike", (8, 2));
+			Do("call MapEditor MapEditor.Save");
+			string saved = File.ReadAllText(Path.Combine(data, "Levels", Global.sCurrentFile));
+			Assert.True(saved.Contains("<type>5</type>") && saved.Contains("<type>20</type>"));
 			Do("call MapEditor MapEditor.ModifyMap MapEditor/PlusMap", "call MapEditor MapEditor.TogglePlay", "run 2");
 			Assert.Equal(("GameScene", Global.Mode.MapEditor_Play, 1), (Scene, Global.nMode, Level.nTerrain));
 			Assert.NotNull(GameObject.Find("WarpOut(Clone)_15_-1_1"));
 			Assert.NotNull(GameObject.Find("Goal(Clone)_2"));
-			Assert.NotNull(GameObject.Find("Player(Clone)_0"));
+			Assert.NotNull(GameObject.Find("AirSpikes(Clone)_20"));
+			Do("call GameEngine GameEngine.TogglePlay", "run 1.5", "collide Player(Clone)_0 Spikes(Clone)_5", "run 3");
+			Assert.True(Find("GameEngine/Result_Fail").activeInHierarchy);
 
 			Do("call GameEngine GameEngine.Exit", "run 3");
 			Assert.Equal(("MapEditor", Global.Mode.MapEditor_Edit), (Scene, Global.nMode));

@@ -251,6 +251,8 @@ namespace Game.Tests
 			Do("run 3");
 			Assert.Equal(S(5, 1), Text("TutorialManager/text"));
 			Assert.True(Active("TutorialManager/indicator"));
+			Assert.True(Active("GameEngine/TogglePlay"));   // the play screen's other controls are hidden
+			Assert.False(Active("GameEngine/ToggleWhite") || Active("GameEngine/ToggleGameEraser") || Active("GameEngine/speedButton"));
 
 			Play(2);
 			Do("run 6");
@@ -264,9 +266,10 @@ namespace Game.Tests
 			Assert.True(Count("BlackInk(Clone)_0") > 10);   // the level draws a line of its own
 			Do("run 7");
 			Assert.Equal(S(5, 7), Text("TutorialManager/text"));   // take the eraser
-			Do("drag 300 400 500 300", "call GameEngine GameEngine.ToggleInk_temp GameEngine/ToggleGameEraser");
+			Do("call GameEngine GameEngine.ToggleInk_temp GameEngine/ToggleGameEraser");
 			Assert.Equal(S(5, 8), Text("TutorialManager/text"));
-			Do("touch 300 400", "run 1");
+			Do("touch 154 421", "run 1");   // the line at (4.5, -8.5), seen by the level camera at (18, -10.2)
+			Assert.Equal(0, Count("BlackInk(Clone)_0"));
 			Assert.Equal(S(5, 9), Text("TutorialManager/text"));
 			Do("call GameEngine GameEngine.ToggleInk_temp GameEngine/ToggleGameEraser");
 			Assert.Equal(S(5, 10), Text("TutorialManager/text"));

@@ -9,12 +9,13 @@ namespace Game.Tests
 	public class ScreenTests
 	{
 		// A player past the tutorial (level 1-1 cleared with the given stars) on the main menu, the update notice closed.
-		void Menu(short stars = 3)
+		string Menu(short stars = 3)
 		{
-			Fresh();
+			string folder = Fresh();
 			Do("run 3", "call PrologueManager Prologue.Skip", "run 3");
 			Data.pData.SetLevelClear(0, 0, stars, 0);
 			Do("run 12", "call MainScene MainScene.TouchStart", "run 2", "press UI_Camera/UpdateNoticePopup(Clone)/UpdateNotice_Exit", "run 1");
+			return folder;
 		}
 
 		static bool Active(string path) => Find(path) != null && Find(path).activeSelf;
@@ -185,7 +186,7 @@ namespace Game.Tests
 		[Fact]
 		public void SettingsShowTheProfileSaveTheOptionsAndChangeTheLanguage()
 		{
-			Menu();
+			string folder = Menu();
 			Data.pData.playData["TotalPlayed"] = 90000;   // 25 hours
 			Do("call PopupManager PopupManager.Settings", "press " + Settings + "Setting_btn_Profile");
 			Assert.True(Active(Settings + "SettingMenu1"));
@@ -214,6 +215,14 @@ namespace Game.Tests
 			Assert.Equal("T0_34", Text("MainScene/txt_tapToStart"));   // table of language 1
 			Assert.Equal("한국어", Text(Settings + "Setting_txt_Language"));   // the reloaded scene reopened the options
 			Assert.Empty(EngineHost.Errors);
+
+			// After a restart: the exit popup's promotions (language 1) open their links, the options show the saved music.
+			Do("quit");
+			Fresh(folder);
+			Do("run 3", "key Escape", "press UI_Camera/ExitPopup(Clone)/btn_Promotion_1", "press UI_Camera/ExitPopup(Clone)/btn_Promotion_2");
+			Assert.Equal(2, EngineHost.OpenedUrls.Distinct().Count(u => u.StartsWith("https://play.google.com/store/apps/details?id=")));
+			Do("press UI_Camera/ExitPopup(Clone)/btn_No", "run 1", "call PopupManager PopupManager.Settings", "press " + Settings + "Setting_btn_Setting");
+			Assert.Equal(("Btn_Setting_Off", "Btn_Setting_Off"), (Sprite(Settings + "Setting_btn_BGM"), Sprite(Settings + "Setting_btn_SFX")));
 		}
 
 		[Fact]

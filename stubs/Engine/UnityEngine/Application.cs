@@ -26,8 +26,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; } = 720;
-		public static int height { get; } = 1280;
+		public static int width { get; } = 1280;
+		public static int height { get; } = 720;
 	}
 
 	public static class SystemInfo
