@@ -51,8 +51,8 @@ namespace Game.Tests
 		public void EnteringALevelPlacesItsObjectsOnTheGridAndShowsTheStageWithItsSavedStars()
 		{
 			Play(1, before: () => Data.pData.SetLevelClear(0, 0, 2, 0));
-			Assert.Equal(new Vector3(-1, -8, 0), Find("Player(Clone)_0").transform.position);   // cell (3, 10)
-			Assert.Equal(new Vector3(10, -8, 0), Find("Goal(Clone)_2").transform.position);     // cell (14, 10)
+			Assert.Equal(new Vector3(2, -8, 0), Find("Player(Clone)_0").transform.position);    // cell (6, 10)
+			Assert.Equal(new Vector3(13, -8, 0), Find("Goal(Clone)_2").transform.position);    // cell (17, 10)
 			Assert.Equal(8, Count("Brick(Clone)_1"));
 			Assert.Equal(3, Count("Star(Clone)_3"));
 			Assert.Equal(1, Count("StartBackground(Clone)"));    // the first tutorial's own background
