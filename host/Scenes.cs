@@ -126,6 +126,11 @@ public static class Scenes
 				Elements<GameObject>(engine, "ChallengeBackgrounds", challenges);
 				var tutorial = made["TutorialManager"].GetComponent<Tutorial>();
 				tutorial.HintTuto = Resources.Load<GameObject>("Prefabs/HintTutorial");   // Backbutton knows its clone by name
+				// The help panel and the guide start hidden, with their parts: StartTutorial, Open, the page arrows and the
+				// guide's steps show them, and the panel opens on its first page.
+				foreach (var hidden in new[] { "tutoPanel", "animationTutorial", "text", "indicator", "anim", "Tuto", "nextButton_Right", "nextButton_Left",
+					"TutorialImage_2", "TutorialImage_3", "TutorialText_2", "TutorialText_3" })
+					tutorial.transform.Find(hidden).gameObject.SetActive(false);
 				// The ink buttons, eraser and play button go by name (ToggleInk_temp, Tutorial.SetDefaultColor); each
 				// colour draws dots of its own prefab (white's is "BlackInk"), which carries the eraser's Destroy script.
 				string[] inks = { "White", "Blue", "Red", "Yellow", "Green", "Orange" };

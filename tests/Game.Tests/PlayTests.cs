@@ -201,7 +201,7 @@ namespace Game.Tests
 		}
 
 		// Next past the tutorials loads chapter 1's following levels from their own files: 1-4 opens with its help panel
-		// and its own inks, and the first level without a tutorial, 1-6, spends a stamina point on its clear.
+		// on its first page and its own inks, and the first level without a tutorial, 1-6, spends a stamina point on its clear.
 		[Fact]
 		public void NextFromTheLastTutorialPlaysOnThroughChapterOneAndAPlainLevelSpendsStamina()
 		{
@@ -211,7 +211,8 @@ namespace Game.Tests
 				PlayThrough("Goal(Clone)_2");
 				Do("call GameEngine GameEngine.NextLevel GameEngine/nextButton", "run 3", "call GameEngine GameEngine.FadeoutTitle GameEngine/LoadingPanel", "call GameEngine GameEngine.RemoveLoadingFrame GameEngine/LoadingPanel");
 				Assert.Equal("1 - " + level, Text("GameEngine/stageNum"));
-				if (level == 4) Assert.True(Active("TutorialManager/tutoPanel") && Text("GameEngine/ToggleWhite/Text") == "2");
+				if (level == 4) Assert.True(Active("TutorialManager/tutoPanel") && !Active("TutorialManager/TutorialImage_2") && Text("GameEngine/ToggleWhite/Text") == "2");
+				if (level == 6) Assert.False(Active("TutorialManager/tutoPanel") || Active("TutorialManager/text"));   // no tutorial here
 			}
 			int stamina = Data.pData.GetStamina();
 			PlayThrough("Star(Clone)_3", "Goal(Clone)_2");
@@ -250,7 +251,7 @@ namespace Game.Tests
 			Play(1);
 			Do("run 3");
 			Assert.Equal(S(5, 1), Text("TutorialManager/text"));
-			Assert.True(Active("TutorialManager/indicator"));
+			Assert.True(Active("TutorialManager/indicator") && !Active("TutorialManager/tutoPanel"));
 			Assert.True(Active("GameEngine/TogglePlay"));   // the play screen's other controls are hidden
 			Assert.False(Active("GameEngine/ToggleWhite") || Active("GameEngine/ToggleGameEraser") || Active("GameEngine/speedButton"));
 
