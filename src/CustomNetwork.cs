@@ -205,6 +205,13 @@ public class CustomNetwork : MonoBehaviour {
 		
 		if (debug) Debug.Log("=================> receive Login Certification");
 		
+		// 요청 실패 시 네트워크 없음으로 처리
+		if (!string.IsNullOrEmpty(url.error))
+		{
+			Global.bConnectNetwork = false;
+			yield break;
+		}
+
 		Get_Login(url.text);
 	}
 
@@ -618,7 +625,7 @@ public class CustomNetwork : MonoBehaviour {
 		{
 			mIsAccount = false;
 		}
-		else
+		else if (!CheckErrorCode(parsedData))
 		{
 			mIsAccount = true;
 			mServerAddress_game = (string)parsedData["server_address"];
@@ -642,6 +649,7 @@ public class CustomNetwork : MonoBehaviour {
 		Data.pData.SetID(Global.pTP_GPS.Get_GPGS_ID());
 
 		Debug.Log("Change Login to (" + Data.pData.GetID() + ")");
+		mIsLogin = false;
 		Global.pNetwork.LOGIN();
 		Global.pNetwork.GET_SPECIAL_PURCHASE_DATA();
 
@@ -657,6 +665,8 @@ public class CustomNetwork : MonoBehaviour {
 		{
 			SET_USER_DATA();
 		}
+		else if (CheckErrorCode(parsedData))
+			return;
 		else if (parsedData["version"].AsInt > Data.pData.GetDataVersion())
 		{
 			// 버전 체크 후 로컬을 서비 데이터로 바꿈
@@ -812,6 +822,9 @@ public class CustomNetwork : MonoBehaviour {
 	{
 		JSONNode parsedData = JSON.Parse(data);
 
+		if (parsedData["result"].AsInt != 9 && CheckErrorCode(parsedData))
+			return;
+
 		Data.pData.SetID(Global.pTP_GPS.Get_GPGS_ID());
 		Data.pData.SetUUID(parsedData["uuid"].AsInt);
 
@@ -825,6 +838,7 @@ public class CustomNetwork : MonoBehaviour {
 		}
 
 		Time.timeScale = 1f;
+		mIsLogin = false;
 		Global.pNetwork.LOGIN();
 		Global.pNetwork.GET_SPECIAL_PURCHASE_DATA();
 
@@ -843,9 +857,10 @@ public class CustomNetwork : MonoBehaviour {
 
 	bool CheckErrorCode(JSONNode data)
 	{
-		if (data["result"].AsInt != 0)
+		// 요청 실패 시 data 는 null
+		if (data == null || data["result"].AsInt != 0)
 		{
-			if (debug) Debug.Log("Error Code : " + (string)data["result"]);
+			if (debug) Debug.Log("Error Code : " + (string)data?["result"]);
 			return true;
 		}
 		return false;

@@ -70,13 +70,14 @@ namespace Game.Tests
 
 		public static string NewFolder() => Directory.CreateTempSubdirectory("game-tests").FullName;
 
-		// A fresh run on the data folder `folder` (a new one if null), after `prepare` ran on it: PreLoad's first frame.
-		public static string Fresh(string folder = null, Action prepare = null)
+		// A fresh run on the data folder `folder` (a new one if null), after `prepare` ran on it, against the server
+		// at `url` (the stand-in if null): PreLoad's first frame.
+		public static string Fresh(string folder = null, Action prepare = null, string url = null)
 		{
 			Reset();
 			EngineHost.PersistentDataPath = folder ??= NewFolder();
 			prepare?.Invoke();
-			GameHost.Start(folder, Url);
+			GameHost.Start(folder, url ?? Url);
 			return folder;
 		}
 

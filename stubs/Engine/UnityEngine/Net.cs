@@ -35,10 +35,13 @@ namespace UnityEngine
 				var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form?.fields ?? new List<KeyValuePair<string, string>>()) };
 				using var resp = http.Send(request);
 				data = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+				if (!resp.IsSuccessStatusCode) error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 			}
-			catch (Exception) { data = new byte[0]; }
+			catch (Exception e) { data = new byte[0]; error = e.Message; }
 		}
 		public bool isDone => true;
+		// Null when the request succeeded; else what failed (no answer, or the status of an error answer).
+		public string error { get; }
 		public string text => Encoding.UTF8.GetString(data);
 		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 	}
