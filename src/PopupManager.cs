@@ -3287,7 +3287,6 @@ public class PopupManager : MonoBehaviour {
                  }
 
                  bStamina = true;
-                 GetPopup (0, 0, 1, false, true);
 
                  bViewStaminaAD = true;
                 if (SceneManager.GetActiveScene ().name == "Main" || SceneManager.GetActiveScene().name == "LevelSelect") {
@@ -3300,6 +3299,8 @@ public class PopupManager : MonoBehaviour {
                     // Closes the stamina popup after the reward, since the shortage has been met.
                     ExitButton (GameObject.Find ("LackStamina(Clone)").GetComponent<PopupInformation> ().btn_No.transform);
                 }
+                 // Opened after that close, since ExitButton pops the top entry of the popup stack.
+                 GetPopup (0, 0, 1, false, true);
                  if (SceneManager.GetActiveScene ().name == "GameScene") {
                      GameObject.Find ("GameEngine").GetComponent<GameEngine>().CheckReawrdAD();
                  }
@@ -3315,13 +3316,14 @@ public class PopupManager : MonoBehaviour {
                  Global.nLastShowHint = DateTime.Now.Ticks;
 
                  bSolution = true;
-                 GetPopup (0, 1, 0, false, true);
 
                  bViewStaminaAD = true;
 
                  if (GameObject.Find ("HintADPopup(Clone)") != null) {
                      ExitButton (GameObject.Find ("HintADPopup(Clone)").GetComponent<PopupInformation> ().btn_No.transform);
                  }
+                 // Opened after that close, since ExitButton pops the top entry of the popup stack.
+                 GetPopup (0, 1, 0, false, true);
 
                  if (SceneManager.GetActiveScene ().name == "GameScene") {
                      GameObject.Find ("GameEngine").GetComponent<GameEngine>().CheckReawrdAD();

@@ -239,6 +239,8 @@ namespace Game.Tests
 			Do("run 1");
 			Assert.Equal(1, Data.pData.GetItemCount(0));
 			Assert.Null(Find("UI_Camera/HintADPopup(Clone)"));
+			Do("key Escape", "run 1");   // Back closes the reward's popup, on top of the stack
+			Assert.False(Find("UI_Camera/GetPopup(Clone)").activeSelf);
 
 			Start();
 			Assert.Equal((10L, 5, 1), (Data.pData.GetCash(), Data.pData.GetStamina(), Data.pData.GetItemCount(0)));
@@ -344,6 +346,19 @@ namespace Game.Tests
 			Assert.Equal(Data.pData.GetDataVersion(), ServerVersion());
 			Start();
 			Assert.True(Data.pData.PurchasedGame() && Data.pData.SICheckPurchased("stellarfox_item_adremove"));
+		}
+
+		[Fact]
+		public void AStaminaVideoFromTheLackStaminaPopupInALevelLeavesItsRewardOnTopForBack()
+		{
+			Start(p => { });
+			Do("call MainScene MainScene.OnClickChapter MainScene/Chapter_1", "run 2", "press UI_Camera/levelbutton(Clone)/LevelButton", "run 5");
+			for (int i = Data.pData.GetStamina(); i > 0; i--) Data.pData.UseStamina();
+			Do("call GameEngine GameEngine.Restart_Fresh", "press UI_Camera/LackStamina(Clone)/LackStamina_btn_AD", "run 1");
+			Assert.Equal(1, Data.pData.GetStamina());
+			Assert.Null(Find("UI_Camera/LackStamina(Clone)"));
+			Do("key Escape", "run 1");
+			Assert.False(Find("UI_Camera/GetPopup(Clone)").activeSelf);
 		}
 
 		static int ServerVersion() => (int)UserData(Data.pData.GetUUID())["version"];
