@@ -190,8 +190,8 @@ public class PopupManager : MonoBehaviour {
      }
 
      /// <summary>
-     /// Always pushed onto Global.loadedObjects, even in GameScene. It must be closed through a
-     /// path that pops the same list.
+     /// Pushed onto the same list that ExitButton pops: GameEngine.loadedObjects in GameScene,
+     /// Global.loadedObjects elsewhere.
      /// </summary>
      public void ExitPopup(){
          GameObject PopupObject = Instantiate (exitPopup) as GameObject;
@@ -200,7 +200,11 @@ public class PopupManager : MonoBehaviour {
          PopupObject.transform.localPosition = new Vector3 (0f, 0f, 0f);
          PopupObject.transform.localScale = new Vector3 (1f, 1f, 1f);
 
-         Global.loadedObjects.Add (PopupObject);
+         if (SceneManager.GetActiveScene ().name == "GameScene") {
+             GameEngine.loadedObjects.Add (PopupObject);
+         } else {
+             Global.loadedObjects.Add (PopupObject);
+         }
 
          // Global.Language is 1-based: font and text lookups use Language-1, and Options maps 1 to
          // Korean and 2 to English. Promotion links appear only for language 1, and the

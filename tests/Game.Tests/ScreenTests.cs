@@ -57,6 +57,10 @@ namespace Game.Tests
 			Assert.Empty(EngineHost.Errors);
 			Do("run 1");
 			Assert.Equal("GameScene", Scene);
+			// The exit popup opened in a level goes on the level's popup stack, which its No pops.
+			Do("call PopupManager PopupManager.ExitPopup", "press UI_Camera/ExitPopup(Clone)/btn_No", "run 1");
+			Assert.Null(Find("UI_Camera/ExitPopup(Clone)"));
+			Assert.Empty(Global.loadedObjects);
 		}
 
 		[Fact]
