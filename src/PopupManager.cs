@@ -1281,8 +1281,8 @@ public class PopupManager : MonoBehaviour {
      }
 
      /// <summary>
-     /// Handlers are added every time the panel opens. EventDelegate.Add skips a delegate already
-     /// in the list, but these lambdas are new objects each time.
+     /// The language buttons' handlers are cleared and added anew every time the panel opens, so
+     /// those of an earlier opening do not run again.
      /// </summary>
      public void LanguagePopup(PopupInformation info){
          for (int i = 0; i < info.Setting_btn_Languages.Length; i++) {
@@ -1305,9 +1305,11 @@ public class PopupManager : MonoBehaviour {
              }
          }
 
+         info.Setting_btn_Languages [0].onClick.Clear ();
          EventDelegate.Add (info.Setting_btn_Languages [0].onClick, () => {
              SelectLanguage(info.Setting_btn_Languages [0], info, 0);
          });
+         info.Setting_btn_Languages [1].onClick.Clear ();
          EventDelegate.Add (info.Setting_btn_Languages [1].onClick, () => {
              SelectLanguage(info.Setting_btn_Languages [1], info, 1);
          });
