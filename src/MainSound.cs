@@ -12,10 +12,10 @@ public class MainSound : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		BGM=GetComponent<AudioSource>();
 
 		if(!bCreated)
 		{
+			BGM=GetComponent<AudioSource>();
 			DontDestroyOnLoad(transform.gameObject);
 			bCreated=true;
 		}

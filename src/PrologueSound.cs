@@ -11,13 +11,16 @@ public class PrologueSound : MonoBehaviour {
     public static AudioSource       BGM;
     // Use this for initialization
     void Start () {
-        BGM = this.GetComponent<AudioSource>();
-        // Only the first instance is kept across loads, yet every Start still repoints BGM to its
-        // own AudioSource.
+        // Only the first instance is kept across loads; a later copy is destroyed.
         if (false == bCreated)
         {
+            BGM = this.GetComponent<AudioSource>();
             DontDestroyOnLoad(this.transform.gameObject);
             bCreated = true;
+        }
+        else
+        {
+            Destroy(this.gameObject);
         }
     }
 }

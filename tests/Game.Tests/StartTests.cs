@@ -50,6 +50,26 @@ namespace Game.Tests
 			Assert.Equal("Prologue", Scene);
 		}
 
+		// The start scene loaded again brings copies of the two music sources: the first ones stay and the copy of the
+		// prologue's is gone at its first frame.
+		[Fact]
+		public void LoadingTheStartSceneAgainKeepsTheFirstMusicSources()
+		{
+			Fresh();
+			Do("run 3", "call PrologueManager Prologue.Skip", "run 3");
+			var (main, prologue) = (MainSound.BGM, PrologueSound.BGM);
+			UnityEngine.SceneManagement.SceneManager.LoadScene("PreLoad");
+			EngineHost.Step();
+			EngineHost.Step();
+			Assert.Equal("PreLoad", Scene);
+			Assert.Single(EngineHost.RootObjects, g => g.name == "PrologueSound");
+			Do("run 3");
+			Assert.Equal("Main", Scene);
+			Assert.True(main != null && prologue != null);
+			Assert.Same(main, MainSound.BGM);
+			Assert.Same(prologue, PrologueSound.BGM);
+		}
+
 		// A failed login request starts the game without network, as when the server does not answer.
 		[Fact]
 		public void AFailedLoginRequestShowsTheDisconnectNoticeAndGoesOn()
