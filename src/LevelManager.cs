@@ -661,12 +661,11 @@ public class LevelManager : MonoBehaviour
 		{
 			overStamina.SetActive(false);
 			staminaGrid.localPosition = new Vector3(0, 0, 0);
-			// Dims the first (max - stamina) slots only; brighter slots are left as they are, so
-			// this assumes a freshly loaded scene or earlier full brightness.
-			for (int i = 0; i < Data.staminaMax - Data.pData.GetStamina(); i++)
+			// Dims the first (max - stamina) slots and lights the rest.
+			for (int i = 0; i < staminas.Length; i++)
 			{
-				staminas[i].color = new Color(1f, 1f, 1f, 0.5f);
-				staminas[i].transform.FindChild("Glow").gameObject.SetActive(false);
+				staminas[i].color = new Color(1f, 1f, 1f, i < Data.staminaMax - Data.pData.GetStamina() ? 0.5f : 1f);
+				staminas[i].transform.FindChild("Glow").gameObject.SetActive(i >= Data.staminaMax - Data.pData.GetStamina());
 			}
 		}
 		else if (Data.pData.GetStamina() == Data.staminaMax)

@@ -127,7 +127,7 @@ public class MainScene : MonoBehaviour
         if (Global.finishPrologue == 0 && !Data.pData.GetLevelAvailability(0, 1, 0))
         {
             startCollider.enabled = false;
-            StartCoroutine(StartCollider());
+            StartCoroutine("StartCollider");
         }
         else
         {
@@ -160,8 +160,7 @@ public class MainScene : MonoBehaviour
             UIcameraAnim.transform.localPosition = new Vector3(0f, 14541f, 0f);
             Destroy(scene_1);
             romoEffect.enabled = true;
-            // StopCoroutine is handed a fresh enumerator here, not the one that was started.
-            StopCoroutine(StartCollider());
+            StopCoroutine("StartCollider");
             ChapterUI();
             // Only one of the pending prologue, credit or story flags is cleared per visit, in
             // that order, so a second pending flag opens the settings popup again on the next
@@ -293,10 +292,9 @@ public class MainScene : MonoBehaviour
 
             for (int i = 0; i < chapterDots.Length; i++)
             {
-                // Dot i is hidden only when its index is greater than the challenge chapter count,
-                // so a dot whose index equals that count stays visible. Dots hidden here are
+                // Dots from the challenge chapter count on are hidden. Dots hidden here are
                 // turned back on when Adventure mode is chosen.
-                if (i > challengeChapters.Length)
+                if (i >= challengeChapters.Length)
                 {
                     chapterDots[i].gameObject.SetActive(false);
                 }
@@ -401,7 +399,7 @@ public class MainScene : MonoBehaviour
         cameraAnim.enabled = true;
         UIcameraAnim.enabled = true;
         romoEffect.enabled = true;
-        StopCoroutine(StartCollider());
+        StopCoroutine("StartCollider");
         // The update notice appears only on the first tap from the intro, and only if the player
         // has not opted out.
         if (!Global.bDoNotAsk && mainState == 0)
@@ -514,11 +512,9 @@ public class MainScene : MonoBehaviour
                 // currentStamina 3, index1 is 2 and staminas[1] is the slot that lights up when
                 // stamina reaches 4.
                 int index1 = Data.staminaMax - Global.currentStamina;
-                // Walks down from the slot above the last shown value while each step's slot index
-                // equals the new empty-slot count. This only lights a slot when stamina rose by
-                // exactly one since the last refresh; a larger rise leaves the loop without
-                // lighting anything.
-                for (int index2 = Data.staminaMax - Data.pData.GetStamina(); index1 - 1 == index2; --index1)
+                // Walks down from the slot above the last shown value to the new empty-slot count,
+                // lighting every slot that stamina gained since the last refresh.
+                for (int index2 = Data.staminaMax - Data.pData.GetStamina(); index1 - 1 >= index2; --index1)
                 {
                     staminas[index1 - 1].color = new Color(1f, 1f, 1f, 1f);
                     staminas[index1 - 1].transform.FindChild("Glow").gameObject.SetActive(true);
@@ -556,12 +552,12 @@ public class MainScene : MonoBehaviour
         {
             overStamina.SetActive(false);
             staminaGrid.localPosition = new Vector3(0f, 0f, 0f);
-            // Dims only the first staminaMax minus stamina slots, the same end-first order
-            // UpdateStamina relies on. Slots from a fuller earlier state are not re-lit here.
-            for (int i = 0; i < Data.staminaMax - Data.pData.GetStamina(); i++)
+            // Dims the first staminaMax minus stamina slots and lights the rest, the same
+            // end-first order UpdateStamina relies on.
+            for (int i = 0; i < staminas.Length; i++)
             {
-                staminas[i].color = new Color(1f, 1f, 1f, 0.5f);
-                staminas[i].transform.FindChild("Glow").gameObject.SetActive(false);
+                staminas[i].color = new Color(1f, 1f, 1f, i < Data.staminaMax - Data.pData.GetStamina() ? 0.5f : 1f);
+                staminas[i].transform.FindChild("Glow").gameObject.SetActive(i >= Data.staminaMax - Data.pData.GetStamina());
             }
         }
         else if (Data.pData.GetStamina() == Data.staminaMax)

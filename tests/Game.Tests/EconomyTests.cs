@@ -361,6 +361,16 @@ namespace Game.Tests
 			Assert.False(Find("UI_Camera/GetPopup(Clone)").activeSelf);
 		}
 
+		[Fact]
+		public void FiveStaminaBoughtWithNoneLeftLightEverySlotOfTheMenusMeter()
+		{
+			Start(p => { p.AddStamina(-15); p.AddCash(10); });
+			BuyCard(2, "ShopStaminaGrid", 0);
+			Do("press UI_Camera/QuestionPopup(Clone)/btn_Yes", "run 0.1");
+			Assert.Equal(5, Data.pData.GetStamina());
+			Assert.All(Find("MainScene").GetComponent<MainScene>().staminas, s => Assert.Equal(1f, s.color.a));
+		}
+
 		static int ServerVersion() => (int)UserData(Data.pData.GetUUID())["version"];
 	}
 }
