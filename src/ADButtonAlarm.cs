@@ -67,7 +67,7 @@ public class ADButtonAlarm : MonoBehaviour {
 		}
 
 		yield return new WaitForSeconds(30);
-		yield return StartCoroutine(Check());
+		StartCoroutine(Check());
 	}
 
 		public void CheckAlarm()
@@ -83,12 +83,12 @@ public class ADButtonAlarm : MonoBehaviour {
 				
 				
 
-				if (Data.GetRewardCoolDown () <= 0 || Data.pData.GetStamina () < 5)
+				if (Data.GetRewardCoolDown () <= 0 || (Data.pData.GetStamina () < 5 && !Data.pData.IsInfStamina () && !Data.pData.IsPermInfStamina ()))
 				{
 					Alarm.SetActive(true);
 					
 				}
-				else if(Data.GetRewardCoolDown () > 0 && Data.pData.GetStamina () >= 5)
+				else
 				{
 					Alarm.SetActive(false);
 				}

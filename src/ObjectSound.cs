@@ -14,7 +14,7 @@ public class ObjectSound : MonoBehaviour {
 
 	void OnCollisionEnter2D(Collision2D col)
 	{
-		if(Global.isSFX)
+		if(Global.isSFX && canSound)
 		{
 			string[] str=col.gameObject.name.Split ('_');
 			// The text before the first underscore must be "Player(Clone)", or the object must be
@@ -31,7 +31,7 @@ public class ObjectSound : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D col)
 	{
-		if(Global.isSFX)
+		if(Global.isSFX && canSound)
 		{
 			string[] str=col.gameObject.name.Split ('_');
 			if(str[0]=="Player(Clone)"||col.gameObject.layer==8)

@@ -80,6 +80,7 @@ public class ReplayVideo : MonoBehaviour {
         tex.ReadPixels(new Rect(0, 0, myThumbnailTexture.width, myThumbnailTexture.height), 0, 0);
         // The active render target is reset so later rendering is not sent into rt.
         RenderTexture.active = null;
+        Destroy(rt);
 
         SPShareUtility.ShareMedia(caption, description, tex);
     }

@@ -6,7 +6,7 @@ public class TempManager : MonoBehaviour
 
 	public static float intervalTimer;
 
-	GameObject ExitPopup;
+	public GameObject ExitPopup;
 	public static bool isPopup;
 
 	void Start ()

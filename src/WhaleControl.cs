@@ -21,9 +21,7 @@ public class WhaleControl : MonoBehaviour {
 
 	public void Whale()
 	{
-		// Gated on the BGM flag, not the SFX flag, even though it goes through the shared SFX
-		// source.
-		if(Global.isBGM)
+		if(Global.isSFX)
 		{
 			audioSource.PlayOneShot(SoundManager.audioResource[9]);
 		}	
