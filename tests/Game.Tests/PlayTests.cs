@@ -14,14 +14,14 @@ namespace Game.Tests
 	{
 		// A new player's start run past PreLoad, then level `level` of chapter 1 entered as level select leaves it
 		// (mode, chapter, level, the level read by Level_IO from `file`, else its own file, or `data`), with the
-		// title tapped and the loading frame gone. `before` changes the player's data first.
-		GameEngine Play(int level, string file = null, Level_EX data = null, Global.Mode mode = Global.Mode.Game, Action before = null)
+		// title tapped and the loading frame gone. `before` changes the player's data first; `type` 1 is challenge 1's level.
+		GameEngine Play(int level, string file = null, Level_EX data = null, Global.Mode mode = Global.Mode.Game, Action before = null, int type = 0)
 		{
 			Fresh();
 			Do("run 3");
 			before?.Invoke();
 			Global.nMode = mode;
-			Global.LevelType = 0;
+			Global.LevelType = type;
 			Global.selectedChapter = 1;
 			Global.selectedLevel = level;
 			Global.activeLevel = data ?? (Level_EX)Level_IO.LoadLevel_Game(file ?? "1_" + level);
@@ -141,6 +141,17 @@ namespace Game.Tests
 			PlayThrough("Star(Clone)_3", "Goal(Clone)_2");
 			Assert.Equal("Img_Star_Gray", Sprite("GameEngine/Result_Clear/resultStarUI_2"));
 			Assert.Equal(2, Data.pData.GetLevelRating(0, 5, 0));   // the best is kept
+		}
+
+		// A challenge clear is weighed against the challenge level's own rating, not the adventure level's of the same number.
+		[Fact]
+		public void AChallengeClearOpensTheRewardPanelByItsOwnRating()
+		{
+			Play(1, type: 1, before: () => Data.pData.SetLevelClear(0, 0, 3, 0));
+			PlayThrough("Star(Clone)_3", "Goal(Clone)_2");
+			Assert.True(Active("GameEngine/Result_Clear/ChapterReward_Panel"));
+			Assert.Equal(0, Find("GameEngine/Result_Clear/ChapterReward_Panel").GetComponent<ChapterReward>().getStar);
+			Assert.Equal((1, 3), (Data.pData.GetLevelRating(0, 0, 1), Data.pData.GetLevelRating(0, 0, 0)));
 		}
 
 		[Fact]

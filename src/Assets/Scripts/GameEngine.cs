@@ -244,14 +244,14 @@ using System.Runtime.Serialization.Json;
                     }
                 }
 
-                // The previous rating is read with type 0 whatever the LevelType, so challenge
-                // levels are compared against the normal level's rating.
-                if (nStars.Count > Data.pData.GetLevelRating(Global.selectedChapter - 1, Global.selectedLevel - 1, 0))
+                // The previous rating is read from the slot of the current LevelType, so a challenge
+                // level is compared against its own rating.
+                if (nStars.Count > Data.pData.GetLevelRating(Global.selectedChapter - 1, Global.selectedLevel - 1, Global.LevelType))
                 {
                     ChapterReward_Panel.gameObject.SetActive(true);
                     // The panel is given the old rating, so it can tell which stars are newly
                     // earned. This is why it is read before SetLevelClear overwrites it.
-                    ChapterReward_Panel.GetComponent<ChapterReward>().getStar = Data.pData.GetLevelRating(Global.selectedChapter - 1, Global.selectedLevel - 1, 0);
+                    ChapterReward_Panel.GetComponent<ChapterReward>().getStar = Data.pData.GetLevelRating(Global.selectedChapter - 1, Global.selectedLevel - 1, Global.LevelType);
                 }
                 
                 Data.pData.SetLevelClear(Global.selectedChapter - 1, Global.selectedLevel - 1, (short)nStars.Count, Global.LevelType);
