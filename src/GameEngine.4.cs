@@ -349,8 +349,8 @@ public partial class GameEngine : MonoBehaviour
 
 		/// <summary>
 		/// Moves on after a clear. The last level of the last normal chapter shows the ending
-		/// story. Otherwise it needs stamina or infinite stamina. The level count always comes from
-		/// chapterLevelCount, even for challenge levels.
+		/// story. Otherwise it needs stamina or infinite stamina. The level count comes from the
+		/// table of the level type, and the last challenge chapter leads to no next chapter.
 		/// </summary>
 		public void NextLevel(GameObject pressed)
 		{
@@ -359,6 +359,7 @@ public partial class GameEngine : MonoBehaviour
 						maxChapter = Global.chapterLevelCount.Length;
 				else if(Global.LevelType == 1)
 						maxChapter = Global.challengeLevelCount.Length;
+				int[][] levelCount = Global.LevelType == 1 ? Global.challengeLevelCount : Global.chapterLevelCount;
 				///////////////////////////////
 				
 				//Last level of sequence//
@@ -375,7 +376,7 @@ public partial class GameEngine : MonoBehaviour
 				{
 							// Next level in the same chapter. The button is disabled so a second
 							// tap cannot start the load twice.
-							if(Global.selectedLevel < Global.chapterLevelCount[Global.selectedChapter - 1][0])
+							if(Global.selectedLevel < levelCount[Global.selectedChapter - 1][0])
 							{
 									pressed.GetComponent<ButtonSFX>().OnClick();
 									pressed.GetComponent<UIButton>().enabled = false;
@@ -396,7 +397,7 @@ public partial class GameEngine : MonoBehaviour
 									StartCoroutine(StartNextLevel());
 
 							} 
-							else if(Global.selectedLevel == Global.chapterLevelCount[Global.selectedChapter - 1][0])
+							else if(Global.selectedLevel == levelCount[Global.selectedChapter - 1][0] && Global.selectedChapter < maxChapter)
 							{
 
 									pressed.GetComponent<ButtonSFX>().OnClick();

@@ -143,15 +143,20 @@ namespace Game.Tests
 			Assert.Equal(2, Data.pData.GetLevelRating(0, 5, 0));   // the best is kept
 		}
 
-		// A challenge clear is weighed against the challenge level's own rating, not the adventure level's of the same number.
+		// A challenge clear is weighed against the challenge level's own rating, not the adventure level's of the same number;
+		// Next on the clear of the last challenge level (no challenge chapter follows) loads no level.
 		[Fact]
-		public void AChallengeClearOpensTheRewardPanelByItsOwnRating()
+		public void AChallengeClearOpensTheRewardPanelByItsOwnRatingAndNextEndsAtTheLastChallengeLevel()
 		{
 			Play(1, type: 1, before: () => Data.pData.SetLevelClear(0, 0, 3, 0));
 			PlayThrough("Star(Clone)_3", "Goal(Clone)_2");
 			Assert.True(Active("GameEngine/Result_Clear/ChapterReward_Panel"));
 			Assert.Equal(0, Find("GameEngine/Result_Clear/ChapterReward_Panel").GetComponent<ChapterReward>().getStar);
 			Assert.Equal((1, 3), (Data.pData.GetLevelRating(0, 0, 1), Data.pData.GetLevelRating(0, 0, 0)));
+
+			(Global.selectedChapter, Global.selectedLevel) = (Global.challengeLevelCount.Length, 18);   // as on the last one's clear
+			Do("call GameEngine GameEngine.NextLevel GameEngine/nextButton", "run 1");
+			Assert.Equal((2, 18, 1), (Global.selectedChapter, Global.selectedLevel, PlayerPrefs.GetInt("LatestPlayChallengeChapter", 1)));
 		}
 
 		[Fact]
