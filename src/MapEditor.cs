@@ -133,7 +133,7 @@ public class MapEditor : MonoBehaviour
             
 
             // On desktop the pointer is the mouse. On touch devices the first touch's fingerId
-            // must be passed for the UI hit test.
+            // must be passed for the UI hit test, when a finger is on the screen.
             if (SystemInfo.deviceType == DeviceType.Desktop)
             {
                 if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
@@ -143,7 +143,7 @@ public class MapEditor : MonoBehaviour
             }
             else
             {
-                if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+                if (Input.touchCount > 0 && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
                 {
                     return;
                 }
