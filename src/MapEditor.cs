@@ -138,6 +138,12 @@ public class MapEditor : MonoBehaviour
             {
                 if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
                 {
+                    // A release over the UI or outside the grid returns before the drag branch
+                    // below, so it ends drag painting here.
+                    if (Input.GetMouseButtonUp(0))
+                    {
+                        bDrag = false;
+                    }
                     return;
                 }
             }
@@ -145,6 +151,10 @@ public class MapEditor : MonoBehaviour
             {
                 if (Input.touchCount > 0 && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
                 {
+                    if (Input.GetMouseButtonUp(0))
+                    {
+                        bDrag = false;
+                    }
                     return;
                 }
             }
@@ -160,6 +170,10 @@ public class MapEditor : MonoBehaviour
             // before anything is added to the level.
             if (y_map < 0 || y_map >= 23 || x_map < 0 || x_map >= Global.activeLevel.width)
             {
+                if (Input.GetMouseButtonUp(0))
+                {
+                    bDrag = false;
+                }
                 return;
             }
 

@@ -107,6 +107,19 @@ namespace Game.Tests
 			Assert.Empty(EngineHost.Errors);
 		}
 
+		// A block drag released outside the grid ends there: a later star drag places only its first star.
+		[Fact]
+		public void ADragReleasedOutsideTheGridStopsPainting()
+		{
+			Start();
+			Do("call MapEditor MapEditor.ToggleEditObject_temp MapEditor/ToggleBlock", "drag " + At(2, 4) + " " + At(-2, 4));
+			Assert.All(new[] { 0, 1, 2 }, x => Assert.Equal(new[] { 1 }, Types(x, 4)));
+			Do("call MapEditor MapEditor.ToggleEditObject_temp MapEditor/ToggleStar", "drag " + At(2, 6) + " " + At(6, 6));
+			Assert.Equal(new[] { 3 }, Types(2, 6));
+			Assert.Empty(Types(6, 6));
+			Assert.Empty(EngineHost.Errors);
+		}
+
 		[Fact]
 		public void SettingsChangeTheLevelAndTheirLabels()
 		{
