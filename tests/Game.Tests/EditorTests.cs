@@ -261,6 +261,8 @@ namespace Game.Tests
 			Set("buttons7/WidthInput", "46");
 			Assert.Equal((46, 46, "46"), (Level.width, Level.layout.Count, Label("buttons7/Text")));
 			Assert.Empty(Links(45, 6, 15));
+			Set("buttons7/WidthInput", "70");   // the columns come back with empty cells: erasing there removes nothing
+			Place("ToggleEraser", (47, 5));
 			Assert.Empty(EngineHost.Errors);
 		}
 	}

@@ -183,8 +183,9 @@ namespace Assets.Scripts{
         {
             if (x < width && y < height)
             {
-                // Find returns null when no object of this type is present.
-                return layout[x].column[y].Objects.Find(r => r.type == type);
+                // Find returns null when no object of this type is present, and so does a cell
+                // that never held anything (null).
+                return layout[x].column[y]?.Objects.Find(r => r.type == type);
             }
             return null;            
         }
