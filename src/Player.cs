@@ -837,6 +837,10 @@ public class Player : MonoBehaviour {
     }
     
     private void KillFox () {
+        // A second deadly contact in the same physics step finds the fox already dead and inactive.
+        if (!gameObject.activeSelf) {
+            return;
+        }
         GameEngine.audiosource.loop = false;
         Data.SaveData("TotalDeaths");
         GameEngine.playerDeath = true;
