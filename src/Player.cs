@@ -337,12 +337,13 @@ public class Player : MonoBehaviour {
                 }
                 break;
             case "WhiteBar(Clone)":
-                if (!int_WhiteBar.Exists(o => o.obj.GetInstanceID() == obj.obj.GetInstanceID())) {
+                // A bar bounces once per contact, so only its enter is queued, not its stay events.
+                if (obj.type == 1 && !int_WhiteBar.Exists(o => o.obj.GetInstanceID() == obj.obj.GetInstanceID())) {
                     int_WhiteBar.Add(obj);
                 }
                 break;
             case "YellowBar(Clone)":
-                if (!int_YellowBar.Exists(o => o.obj.GetInstanceID() == obj.obj.GetInstanceID())) {
+                if (obj.type == 1 && !int_YellowBar.Exists(o => o.obj.GetInstanceID() == obj.obj.GetInstanceID())) {
                     int_YellowBar.Add(obj);
                 }
                 break;
