@@ -133,7 +133,6 @@ public partial class GameEngine : MonoBehaviour {
 				// reduced by 4 and y becomes -(y - 2). If no link of type 15 exists, the name
 				// keeps only the type code.
 				Link pinlk = currentCell.Objects.Find( ( MapObject r) => r.type == 14 ).linkedObjects.Find( ( Link r) => r.type == 15 );
-				gMapObjects.Add(Brick_obj.gameObject);
 				if( pinlk != null ) {
 					Brick_obj.name = Brick_obj.name + "_" + (pinlk.x - 4) + "_" + (-(pinlk.y - 2) );
 				}
