@@ -662,10 +662,11 @@ public class LevelManager : MonoBehaviour
 			overStamina.SetActive(false);
 			staminaGrid.localPosition = new Vector3(0, 0, 0);
 			// Dims the first (max - stamina) slots and lights the rest.
+			int dimmed = Data.staminaMax - Data.pData.GetStamina();
 			for (int i = 0; i < staminas.Length; i++)
 			{
-				staminas[i].color = new Color(1f, 1f, 1f, i < Data.staminaMax - Data.pData.GetStamina() ? 0.5f : 1f);
-				staminas[i].transform.FindChild("Glow").gameObject.SetActive(i >= Data.staminaMax - Data.pData.GetStamina());
+				staminas[i].color = new Color(1f, 1f, 1f, i < dimmed ? 0.5f : 1f);
+				staminas[i].transform.FindChild("Glow").gameObject.SetActive(i >= dimmed);
 			}
 		}
 		else if (Data.pData.GetStamina() == Data.staminaMax)

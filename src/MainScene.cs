@@ -554,10 +554,11 @@ public class MainScene : MonoBehaviour
             staminaGrid.localPosition = new Vector3(0f, 0f, 0f);
             // Dims the first staminaMax minus stamina slots and lights the rest, the same
             // end-first order UpdateStamina relies on.
+            int dimmed = Data.staminaMax - Data.pData.GetStamina();
             for (int i = 0; i < staminas.Length; i++)
             {
-                staminas[i].color = new Color(1f, 1f, 1f, i < Data.staminaMax - Data.pData.GetStamina() ? 0.5f : 1f);
-                staminas[i].transform.FindChild("Glow").gameObject.SetActive(i >= Data.staminaMax - Data.pData.GetStamina());
+                staminas[i].color = new Color(1f, 1f, 1f, i < dimmed ? 0.5f : 1f);
+                staminas[i].transform.FindChild("Glow").gameObject.SetActive(i >= dimmed);
             }
         }
         else if (Data.pData.GetStamina() == Data.staminaMax)
