@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts;
-//GameEngine.cs
 public partial class GameEngine : MonoBehaviour {
 	
 
