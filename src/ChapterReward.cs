@@ -38,9 +38,9 @@ public class ChapterReward : MonoBehaviour {
 	    // set up.
 	    if(Global.LevelType == 0)
 	    {
-    		RewardData_1 = Global.LevelType + "_" + Global.selectedChapter + "_" + (int)0;
-    		RewardData_2 = Global.LevelType + "_" + Global.selectedChapter + "_" + (int)1;
-    		RewardData_3 = Global.LevelType + "_" + Global.selectedChapter + "_" + (int)2;
+    		RewardData_1 = Global.LevelType + "_" + Global.selectedChapter + "_" + 0;
+    		RewardData_2 = Global.LevelType + "_" + Global.selectedChapter + "_" + 1;
+    		RewardData_3 = Global.LevelType + "_" + Global.selectedChapter + "_" + 2;
 
     		// Global.Language is 1-based, so it is shifted to index the font array.
     		TotalStar.bitmapFont = Global.Fonts[Global.Language - 1];

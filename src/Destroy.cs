@@ -43,54 +43,54 @@ public class Destroy : MonoBehaviour {
 					switch(Name[0]){
 					case "BlackInk(Clone)":
 						effect = (GameObject) Instantiate (eraseEffect, new Vector3 (worldPos.x, worldPos.y, -10.0f), Quaternion.identity);
-						(effect.GetComponent<ParticleSystem> ()).startColor = new Color (1.0f, 1.0f, 1.0f);
-						((effect.transform.FindChild ("Ring_Effect_2")).GetComponent<SpriteRenderer> ()).color = new Color (1.0f, 1.0f, 1.0f);
+						effect.GetComponent<ParticleSystem> ().startColor = new Color (1.0f, 1.0f, 1.0f);
+						effect.transform.FindChild ("Ring_Effect_2").GetComponent<SpriteRenderer> ().color = new Color (1.0f, 1.0f, 1.0f);
 						if (Global.isSFX) {
 							Global.SFX.PlayOneShot (SoundManager.audioResource[25]);
 						}
 						// Only the black ink erase advances the tutorial, and only at erase phase
 						// 2.
 						if(GameEngine.bTutorial &&
-							((Tutorial)GameObject.Find("TutorialManager").GetComponent<Tutorial>()).selectErasePhase == 2){
-							((Tutorial)GameObject.Find("TutorialManager").GetComponent<Tutorial>()).OnEventTutorial(3);
+							GameObject.Find("TutorialManager").GetComponent<Tutorial>().selectErasePhase == 2){
+							GameObject.Find("TutorialManager").GetComponent<Tutorial>().OnEventTutorial(3);
 						}
 						break;
 					case "BlueInk(Clone)":
 						effect = (GameObject) Instantiate (eraseEffect, new Vector3 (worldPos.x, worldPos.y, -10.0f), Quaternion.identity);
-						(effect.GetComponent<ParticleSystem> ()).startColor = new Color (0.0f, 1.0f, 1.0f, 1.0f);
-						((effect.transform.FindChild ("Ring_Effect_2")).GetComponent<SpriteRenderer> ()).color = new Color (0.0f, 0.5f, 1.0f);
+						effect.GetComponent<ParticleSystem> ().startColor = new Color (0.0f, 1.0f, 1.0f, 1.0f);
+						effect.transform.FindChild ("Ring_Effect_2").GetComponent<SpriteRenderer> ().color = new Color (0.0f, 0.5f, 1.0f);
 						if (Global.isSFX) {
 							Global.SFX.PlayOneShot (SoundManager.audioResource[25]);
 						}
 						break;
 					case "RedInk(Clone)":
 						effect = (GameObject) Instantiate (eraseEffect, new Vector3 (worldPos.x, worldPos.y, -10.0f), Quaternion.identity);
-						(effect.GetComponent<ParticleSystem> ()).startColor = new Color (1.0f, 0.0f, 0.0f);
-						((effect.transform.FindChild ("Ring_Effect_2")).GetComponent<SpriteRenderer> ()).color = new Color (1.0f, 0.0f, 0.0f);
+						effect.GetComponent<ParticleSystem> ().startColor = new Color (1.0f, 0.0f, 0.0f);
+						effect.transform.FindChild ("Ring_Effect_2").GetComponent<SpriteRenderer> ().color = new Color (1.0f, 0.0f, 0.0f);
 						if (Global.isSFX) {
 							Global.SFX.PlayOneShot (SoundManager.audioResource[25]);
 						}
 						break;
 					case "YellowInk(Clone)":
 						effect = (GameObject) Instantiate (eraseEffect, new Vector3 (worldPos.x, worldPos.y, -10.0f), Quaternion.identity);
-						(effect.GetComponent<ParticleSystem> ()).startColor = new Color (1.0f, 1.0f, 0.0f);
-						((effect.transform.FindChild ("Ring_Effect_2")).GetComponent<SpriteRenderer> ()).color = new Color (1.0f, 1.0f, 0.0f);
+						effect.GetComponent<ParticleSystem> ().startColor = new Color (1.0f, 1.0f, 0.0f);
+						effect.transform.FindChild ("Ring_Effect_2").GetComponent<SpriteRenderer> ().color = new Color (1.0f, 1.0f, 0.0f);
 						if (Global.isSFX) {
 							Global.SFX.PlayOneShot (SoundManager.audioResource[25]);
 						}
 						break;
 					case "GreenInk(Clone)":
 						effect = (GameObject) Instantiate (eraseEffect, new Vector3 (worldPos.x, worldPos.y, -10.0f), Quaternion.identity);
-						(effect.GetComponent<ParticleSystem> ()).startColor = new Color (0.0f, 1.0f, 0.0f);
-						((effect.transform.FindChild ("Ring_Effect_2")).GetComponent<SpriteRenderer> ()).color = new Color (0.0f, 1.0f, 0.0f);
+						effect.GetComponent<ParticleSystem> ().startColor = new Color (0.0f, 1.0f, 0.0f);
+						effect.transform.FindChild ("Ring_Effect_2").GetComponent<SpriteRenderer> ().color = new Color (0.0f, 1.0f, 0.0f);
 						if (Global.isSFX) {
 							Global.SFX.PlayOneShot (SoundManager.audioResource[25]);
 						}
 						break;
 					case "OrangeInk(Clone)":
 						effect = (GameObject) Instantiate (eraseEffect, new Vector3 (worldPos.x, worldPos.y, -10.0f), Quaternion.identity);
-						(effect.GetComponent<ParticleSystem> ()).startColor = new Color (1.0f, 0.68f, 0.22f);
-						((effect.transform.FindChild ("Ring_Effect_2")).GetComponent<SpriteRenderer> ()).color = new Color (1.0f, 0.50f, 0.0f);
+						effect.GetComponent<ParticleSystem> ().startColor = new Color (1.0f, 0.68f, 0.22f);
+						effect.transform.FindChild ("Ring_Effect_2").GetComponent<SpriteRenderer> ().color = new Color (1.0f, 0.50f, 0.0f);
 						if (Global.isSFX) {
 							Global.SFX.PlayOneShot (SoundManager.audioResource[25]);
 						}

@@ -502,8 +502,8 @@ public partial class GameEngine : MonoBehaviour {
 
 
 				//JetTrigger
-				( ( BoxCollider2D) Brick_obj.transform.FindChild("JetTrigger").GetComponent<BoxCollider2D>() ).enabled = false;
-				( ( BoxCollider2D) Brick_obj.transform.FindChild("JetTriggerOff").GetComponent<BoxCollider2D>() ).enabled = true;
+				Brick_obj.transform.FindChild("JetTrigger").GetComponent<BoxCollider2D>().enabled = false;
+				Brick_obj.transform.FindChild("JetTriggerOff").GetComponent<BoxCollider2D>().enabled = true;
 
 				Brick_obj.transform.FindChild("NearBubble").GetComponent<ParticleSystem>().emissionRate = 0f;
 				Brick_obj.transform.FindChild("JetBubble").GetComponent<ParticleSystem>().emissionRate = 0f;
@@ -532,8 +532,8 @@ public partial class GameEngine : MonoBehaviour {
 
 
 				//JetTrigger
-				( ( BoxCollider2D) Brick_obj.transform.FindChild("JetTrigger").GetComponent<BoxCollider2D>() ).enabled = false;
-				( ( BoxCollider2D) Brick_obj.transform.FindChild("JetTriggerOff").GetComponent<BoxCollider2D>() ).enabled = true;
+				Brick_obj.transform.FindChild("JetTrigger").GetComponent<BoxCollider2D>().enabled = false;
+				Brick_obj.transform.FindChild("JetTriggerOff").GetComponent<BoxCollider2D>().enabled = true;
 
 				Brick_obj.transform.FindChild("NearBubble").GetComponent<ParticleSystem>().emissionRate = 0f;
 				Brick_obj.transform.FindChild("JetBubble").GetComponent<ParticleSystem>().emissionRate = 0f;
@@ -556,8 +556,8 @@ public partial class GameEngine : MonoBehaviour {
 				Brick_obj.GetComponent<ParticleSystem>().startSize = UnityEngine.Random.Range(1.6f,2.6f);
 
 				//JetTrigger
-				( ( BoxCollider2D) Brick_obj.transform.FindChild("JetTrigger").GetComponent<BoxCollider2D>() ).enabled = false;
-				( ( BoxCollider2D) Brick_obj.transform.FindChild("JetTriggerOff").GetComponent<BoxCollider2D>() ).enabled = true;
+				Brick_obj.transform.FindChild("JetTrigger").GetComponent<BoxCollider2D>().enabled = false;
+				Brick_obj.transform.FindChild("JetTriggerOff").GetComponent<BoxCollider2D>().enabled = true;
 
 				Brick_obj.transform.FindChild("NearBubble").GetComponent<ParticleSystem>().emissionRate = 0f;
 				Brick_obj.transform.FindChild("JetBubble").GetComponent<ParticleSystem>().emissionRate = 0f;
@@ -580,8 +580,8 @@ public partial class GameEngine : MonoBehaviour {
 				Brick_obj.GetComponent<ParticleSystem>().startSize = UnityEngine.Random.Range(1.6f,2.6f);
 
 				//JetTrigger
-				( ( BoxCollider2D) Brick_obj.transform.FindChild("JetTrigger").GetComponent<BoxCollider2D>() ).enabled = false;
-				( ( BoxCollider2D) Brick_obj.transform.FindChild("JetTriggerOff").GetComponent<BoxCollider2D>() ).enabled = true;
+				Brick_obj.transform.FindChild("JetTrigger").GetComponent<BoxCollider2D>().enabled = false;
+				Brick_obj.transform.FindChild("JetTriggerOff").GetComponent<BoxCollider2D>().enabled = true;
 
 				Brick_obj.transform.FindChild("NearBubble").GetComponent<ParticleSystem>().emissionRate = 0f;
 				Brick_obj.transform.FindChild("JetBubble").GetComponent<ParticleSystem>().emissionRate = 0f;
