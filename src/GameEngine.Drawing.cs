@@ -509,11 +509,9 @@ public partial class GameEngine : MonoBehaviour
 
 				// ToggleInk reselects the current ink by its button's name. The recursive call runs
 				// with bStrokeErase already false, so it does not come back here.
-				Global.Ink temp;
-				temp = (Global.Ink)nCurrentInk;
 				if(ink_cnt[nCurrentInk] > 0)
 				{
-					Global.btnname = buttons[(int)temp].name;
+					Global.btnname = buttons[nCurrentInk].name;
 					ToggleInk();
 				}else
 				{
@@ -559,11 +557,9 @@ public partial class GameEngine : MonoBehaviour
 			txt_Delete.enabled = true;
 			ShrinkStrokeSize();
 
-			Global.Ink temp;
-			temp = (Global.Ink)nCurrentInk;
 			if(ink_cnt[nCurrentInk] > 0)
 			{
-				Global.btnname = buttons[(int)temp].name;
+				Global.btnname = buttons[nCurrentInk].name;
 				ToggleInk();
 			}else
 			{

@@ -274,14 +274,9 @@ using System.Runtime.Serialization.Json;
                 if (!bReset)
                 {
                     LevelCam_TP.enabled = true;
-                    // Vector3 is a struct, so it is copied out, edited and assigned back. Only x
-                    // changes, and the tween's y and z stay as they were.
-                    Vector3 from = LevelCam_TP.from;
-                    from.x = fX_Reset;
-                    LevelCam_TP.from = from;
-                    from = LevelCam_TP.to;
-                    from.x = fX_Reset;
-                    LevelCam_TP.to = from;
+                    // Only x changes, and the tween's y and z stay as they were.
+                    LevelCam_TP.from.x = fX_Reset;
+                    LevelCam_TP.to.x = fX_Reset;
                     LevelCam_TP.ResetToBeginning();
 
                     UICam_TP.enabled = true;

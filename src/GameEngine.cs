@@ -496,25 +496,25 @@ public partial class GameEngine : MonoBehaviour
             for (int i = 0; i < tutorialInkPos.Length; ++i)
             {
                 int mode;
-                bool bPauseEnemy;
+                bool bEnd;
 
-                // The first point opens the curve (mode 0), the last closes it (mode 1) and pauses
-                // enemies, and the middle points extend it (mode 2); a point that yields no curve
+                // The first point opens the curve (mode 0), the last closes it (mode 1) and ends
+                // the stroke, and the middle points extend it (mode 2); a point that yields no curve
                 // segment is skipped.
                 if (i == 0)
                 {
                     mode = 0; 
-                    bPauseEnemy = false;
+                    bEnd = false;
                 }
                 else if (i == tutorialInkPos.Length - 1)
                 {
                     mode = 1; 
-                    bPauseEnemy = true;
+                    bEnd = true;
                 }
                 else
                 {
                     mode = 2; 
-                    bPauseEnemy = false;
+                    bEnd = false;
                 }
 
                 if (cCurve.Stack_DrawDots(tutorialInkPos[i], mode) == false)
@@ -522,11 +522,7 @@ public partial class GameEngine : MonoBehaviour
 
                 for (int j = 0; j < cCurve.Curve.GetLength(0); ++j)
                 {
-                    Vector3 c1 = new Vector3((float)cCurve.Curve[j, 0], (float)cCurve.Curve[j, 1], 0.0f);
-                    float num1 = (float)cCurve.Curve[j, 2];
-                    float num2 = (float)cCurve.Curve[j, 3];
-                    bool bStopEnemy = bPauseEnemy;
-                    this.checkTouch(c1, num1, num2, bStopEnemy);
+                    checkTouch(new Vector3((float)cCurve.Curve[j, 0], (float)cCurve.Curve[j, 1], 0.0f), (float)cCurve.Curve[j, 2], (float)cCurve.Curve[j, 3], bEnd);
                 }
             }
 

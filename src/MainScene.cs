@@ -423,10 +423,9 @@ public class MainScene : MonoBehaviour
         {
             Global.mainState = (int)State.GameScene;
             Global.fSaveCamScale = Global.fCamScale;
-            int num = pressed.ChapterNum;
             // ChapterNum is zero-based. Chapter 0 is always open and skips the lock check, while
             // every other chapter goes through ChapterPressed.
-            if (num != 0)
+            if (pressed.ChapterNum != 0)
             {
                 ChapterPressed(pressed);
                 return;

@@ -126,8 +126,7 @@ public class MapEditor : MonoBehaviour
         if (Input.touchCount <= 1 && bDraw && (!bErase))
         {
             Vector2 vec = new Vector2();
-            Vector3 pos = new Vector3();
-            pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             int x = (int)pos.x;
             int y = (int)pos.y;
             
