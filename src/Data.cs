@@ -394,19 +394,19 @@ public class Data{
 		timeSinceLastSave = DateTime.Now.Ticks;
 		//Check Chapter Status data structure.
 		//No.1 ~
-		int zero = pData.getChapterCount(0);
+		int chapterCount = pData.getChapterCount(0);
 		// Adds chapter entries only for chapters beyond those already saved, so existing progress
 		// is kept when chapters are added.
-		if(zero<Global.chapterLevelCount.Length){
-			for(int i=zero; i < Global.chapterLevelCount.Length; i++){
+		if(chapterCount<Global.chapterLevelCount.Length){
+			for(int i=chapterCount; i < Global.chapterLevelCount.Length; i++){
 				pData.AddChapter(Global.chapterLevelCount[i], 0);
 			}
 		}
 		//No.2(if not zero) ~
-		zero = pData.getChapterCount(1);
-		if(zero<Global.challengeLevelCount.Length){
+		chapterCount = pData.getChapterCount(1);
+		if(chapterCount<Global.challengeLevelCount.Length){
 			Debug.Log ("Challenge Data Empty");
-			for(int i=zero; i < Global.challengeLevelCount.Length; i++){
+			for(int i=chapterCount; i < Global.challengeLevelCount.Length; i++){
 				pData.AddChapter(Global.challengeLevelCount[i], 1);
 			}
 		}

@@ -414,10 +414,10 @@ public partial class GameEngine : MonoBehaviour
     {
         // The companion starts following only beyond 2 units. The Lerp factor grows with the
         // distance past that, so at 4 units it moves deltaTime × 2 of the way each frame.
-        float num = Vector3.Distance(Fox_Fire.transform.position, @Fox.transform.position);
-        if (num > 2f)
+        float distance = Vector3.Distance(Fox_Fire.transform.position, @Fox.transform.position);
+        if (distance > 2f)
         {
-            Fox_Fire.transform.position = Vector3.Lerp(Fox_Fire.transform.position, @Fox.transform.position, Time.deltaTime * (num - 2f));
+            Fox_Fire.transform.position = Vector3.Lerp(Fox_Fire.transform.position, @Fox.transform.position, Time.deltaTime * (distance - 2f));
         }
         // At zero horizontal velocity the previous facing is kept. Otherwise the sign of x scale
         // mirrors the sprite to the direction of travel.
@@ -485,12 +485,12 @@ public partial class GameEngine : MonoBehaviour
         {
             // Elapsed time since the last ad hint, in DateTime ticks (100 ns each), so
             // nHintCoolTime must be in ticks too: one minute is 600,000,000.
-            long num = DateTime.Now.Ticks - Global.nLastShowHint;
+            long elapsedTicks = DateTime.Now.Ticks - Global.nLastShowHint;
             // The fail counter only grows while every outer condition holds, so a player with
             // hints, a bought hint or no loaded video never builds up a stack. On reaching
             // nFailCapacity with the cool-down passed, the counter resets to 0 and the count
             // starts again.
-            if (this.nFailStack >= Global.nFailCapacity && num >= Global.nHintCoolTime)
+            if (this.nFailStack >= Global.nFailCapacity && elapsedTicks >= Global.nHintCoolTime)
             {
                 PopupManager.bViewStaminaAD = true;
                 this.popupManager.HintAD();

@@ -446,7 +446,7 @@ public class MainScene : MonoBehaviour
     {
         // Converts the zero-based ChapterNum to the one-based chapter stored in selectedChapter
         // and LatestChapter.
-        int num = chapterinfo.ChapterNum + 1;
+        int chapter = chapterinfo.ChapterNum + 1;
         if (chapterinfo.isLock)
         {
             if (Global.isSFX)
@@ -460,12 +460,12 @@ public class MainScene : MonoBehaviour
         {
             Global.SFX.PlayOneShot(SoundManager.audioResource[(int)Sound_Eff.UI_Pop]);
         }
-        Global.selectedChapter = num;
+        Global.selectedChapter = chapter;
         PlayerPrefs.SetInt("LatestChapter", Global.selectedChapter);
         // Each chapter page is 600 units wide; the scroll moves left while the clip offset moves
         // right by the same amount, so chapter 3 gives -1200 and 1200.
-        Global.scrollState = new Vector3(-600f * (num - 1f), -35f, -1f);
-        Global.offsetState = new Vector2(600f * (num - 1), -35f);
+        Global.scrollState = new Vector3(-600f * (chapter - 1f), -35f, -1f);
+        Global.offsetState = new Vector2(600f * (chapter - 1), -35f);
         StartCoroutine(LevelSelect());
     }
 
@@ -508,19 +508,19 @@ public class MainScene : MonoBehaviour
                 overStamina.SetActive(false);
                 staminaGrid.localPosition = new Vector3(0f, 0f, 0f);
                 // Slots are filled from the end of the array, so with staminaMax 5 and
-                // currentStamina 3, index1 is 2 and staminas[1] is the slot that lights up when
-                // stamina reaches 4.
-                int index1 = Data.staminaMax - Global.currentStamina;
+                // currentStamina 3, intLastStamina is 2 and staminas[1] is the slot that lights
+                // up when stamina reaches 4.
+                int intLastStamina = Data.staminaMax - Global.currentStamina;
                 // Walks down from the slot above the last shown value to the new empty-slot count,
                 // lighting every slot that stamina gained since the last refresh.
-                for (int index2 = Data.staminaMax - Data.pData.GetStamina(); index1 - 1 >= index2; --index1)
+                for (int intCurrentStamina = Data.staminaMax - Data.pData.GetStamina(); intLastStamina - 1 >= intCurrentStamina; --intLastStamina)
                 {
-                    staminas[index1 - 1].color = new Color(1f, 1f, 1f, 1f);
-                    staminas[index1 - 1].transform.FindChild("Glow").gameObject.SetActive(true);
-                    GameObject gameObject = Instantiate(chargeStaminaEffect);
-                    gameObject.transform.SetParent(staminas[index1 - 1].transform);
-                    gameObject.transform.localPosition = new Vector3(-5.5f, -8.5f, 0f);
-                    gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+                    staminas[intLastStamina - 1].color = new Color(1f, 1f, 1f, 1f);
+                    staminas[intLastStamina - 1].transform.FindChild("Glow").gameObject.SetActive(true);
+                    GameObject chargeStamina = Instantiate(chargeStaminaEffect);
+                    chargeStamina.transform.SetParent(staminas[intLastStamina - 1].transform);
+                    chargeStamina.transform.localPosition = new Vector3(-5.5f, -8.5f, 0f);
+                    chargeStamina.transform.localScale = new Vector3(1f, 1f, 1f);
                 }
             }
             else if (Data.pData.GetStamina() > Data.staminaMax)

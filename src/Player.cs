@@ -772,8 +772,8 @@ public class Player : MonoBehaviour {
         }
     }
 
-    private void ToggleObject(Transform col, int num) {
-        GameEngine.ToggleObject(num, col);
+    private void ToggleObject(Transform col, int type) {
+        GameEngine.ToggleObject(type, col);
         Destroy(col.gameObject);
     }
 

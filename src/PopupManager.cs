@@ -2016,15 +2016,15 @@ public class PopupManager : MonoBehaviour {
          }
      }
 
-     public void ViewStory(int num){
-         StartCoroutine (StoryScene (num));
+     public void ViewStory(int storyNum){
+         StartCoroutine (StoryScene (storyNum));
      }
 
      /// <summary>
      /// Records the current build index so the story or prologue scene can return here. Inside the
      /// story-chapter panel, bViewStoryPopup asks for that panel to reopen afterwards.
      /// </summary>
-     IEnumerator StoryScene(int num){
+     IEnumerator StoryScene(int storyNum){
          TweenVolume.Begin (MainSound.BGM.gameObject, 0.5f, 0.0f);
          TweenAlpha.Begin(fade.gameObject, 0.5f, 1.0f);
          Global.nPreviousScene = SceneManager.GetActiveScene ().buildIndex;
@@ -2037,8 +2037,8 @@ public class PopupManager : MonoBehaviour {
 
          yield return new WaitForSeconds (0.5f);
 
-         // num 0 is the prologue. 1–5 map to story chapters 0–4, so num = chapter index + 1.
-         switch (num) {
+         // storyNum 0 is the prologue. 1–5 map to story chapters 0–4, so storyNum = chapter index + 1.
+         switch (storyNum) {
              case 0:
                  Global.bViewPrologue = true;
                  SceneManager.LoadScene ("Prologue");
@@ -2895,12 +2895,12 @@ public class PopupManager : MonoBehaviour {
          Global.pUnityIAP.Buy_Item (goodsNum, new Global.CALLBACK_INT (BillingSuccess), new Global.CALLBACK_NONE (BillingFailed));
      }
 
-     public void BillingSuccess(int temp){
-         Data.pData.AddCash (Data.gemShop [temp].EA_1);
+     public void BillingSuccess(int goodsNum){
+         Data.pData.AddCash (Data.gemShop [goodsNum].EA_1);
          Player_IO.Save ();
 
          bGem = true;
-         GetPopup (Data.gemShop [temp].EA_1, 0, 0, true, false);
+         GetPopup (Data.gemShop [goodsNum].EA_1, 0, 0, true, false);
 
          // Syncs the new balance to the server after the local save.
          Global.pNetwork.SET_USER_DATA ();
