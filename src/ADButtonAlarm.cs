@@ -44,12 +44,12 @@ public class ADButtonAlarm : MonoBehaviour {
 				}
 				else if (!Data.pData.IsInfStamina () && !Data.pData.IsPermInfStamina ())
 				{
-					if (Data.GetRewardCoolDown () <= 0 || Data.pData.GetStamina () < 5)
+					if (Data.GetRewardCoolDown () <= 0 || Data.pData.GetStamina () < Data.staminaMax)
 					{
 						Alarm.SetActive(true);
 
 					}
-					else if(Data.GetRewardCoolDown () > 0 && Data.pData.GetStamina () >= 5)
+					else if(Data.GetRewardCoolDown () > 0 && Data.pData.GetStamina () >= Data.staminaMax)
 					{
 						Alarm.SetActive(false);
 					}
@@ -83,7 +83,7 @@ public class ADButtonAlarm : MonoBehaviour {
 				
 				
 
-				if (Data.GetRewardCoolDown () <= 0 || (Data.pData.GetStamina () < 5 && !Data.pData.IsInfStamina () && !Data.pData.IsPermInfStamina ()))
+				if (Data.GetRewardCoolDown () <= 0 || (Data.pData.GetStamina () < Data.staminaMax && !Data.pData.IsInfStamina () && !Data.pData.IsPermInfStamina ()))
 				{
 					Alarm.SetActive(true);
 					

@@ -224,7 +224,7 @@ public class Data{
 			long timeElapsed = DateTime.Now.Ticks - pData.GetStaminaUpdateTime();
 			// Example: 25 minutes elapsed with 2 stamina gives min(2, 3) = 2 points, and the
 			// 5-minute remainder is taken off the cooldown.
-			int nStamina = Math.Min((int)(timeElapsed/staminaUpdateTime), 5 - pData.GetStamina());
+			int nStamina = Math.Min((int)(timeElapsed/staminaUpdateTime), staminaMax - pData.GetStamina());
 			if(nStamina > 0)
 			{	
 				pData.AddStamina((short)nStamina);

@@ -27,7 +27,7 @@ public class Destroy : MonoBehaviour {
 				MapEditor.ObjectDestroyed(this.gameObject.transform.position, int.Parse(Name[1]));
 				Destroy(this.gameObject);
 			}
-			else if(Global.btnSelected == 21){
+			else if(Global.btnSelected == (int)Global.ObjectState.LinkObjects){
 				MapEditor.InitiateLink(this.gameObject.transform.position, int.Parse(Name[1]));
 			}
 		}

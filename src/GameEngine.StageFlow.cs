@@ -591,9 +591,9 @@ public partial class GameEngine : MonoBehaviour
 												Result_ADButton.SetActive(false);
 								}
 								else if(!Data.pData.IsInfStamina() && !Data.pData.IsPermInfStamina()){
-								if(Data.GetRewardCoolDown() <= 0 || Data.pData.GetStamina() < 5)
+								if(Data.GetRewardCoolDown() <= 0 || Data.pData.GetStamina() < Data.staminaMax)
 										Result_ADButton.SetActive(true);
-								else if(Data.GetRewardCoolDown() > 0 && Data.pData.GetStamina() >= 5)
+								else if(Data.GetRewardCoolDown() > 0 && Data.pData.GetStamina() >= Data.staminaMax)
 										Result_ADButton.SetActive(false);
 						}
 			}

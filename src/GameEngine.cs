@@ -310,7 +310,7 @@ public partial class GameEngine : MonoBehaviour
         Time.timeScale = 1.0f;
         bTutorial = false;
 
-        if (Global.nMode == Global.Mode.Game_Normal)
+        if (Global.nMode == Global.Mode.Game)
         {
             if (Global.LevelType == 0)
             {
@@ -438,13 +438,13 @@ public partial class GameEngine : MonoBehaviour
 
         // The tutorial table is indexed as [chapter - 1][level - 1]; a value of 3 hides hint
         // button 3 in normal mode.
-        if ((Global.nMode == Global.Mode.Game_Normal) && (Global.bIsTutorial[Global.selectedChapter - 1][Global.selectedLevel - 1] == 3))
+        if ((Global.nMode == Global.Mode.Game) && (Global.bIsTutorial[Global.selectedChapter - 1][Global.selectedLevel - 1] == 3))
         {
             tutorialManager.buttons[3].gameObject.SetActive(false);
             tutorialManager.menuButtonsGrid.enabled = true;
         }
 
-        if (bTutorial && Global.nMode == Global.Mode.Game_Normal)
+        if (bTutorial && Global.nMode == Global.Mode.Game)
         {
             if (Global.bIsTutorial[Global.selectedChapter - 1][Global.selectedLevel - 1] == 1)
                 tutorialManager.buttons[3].gameObject.SetActive(false);
@@ -531,7 +531,7 @@ public partial class GameEngine : MonoBehaviour
             FoxFire.GetComponent<FoxfireParticle>().ToggleParticle(false);
         }
 
-        if (Global.nMode == Global.Mode.Game_Normal || Global.nMode == Global.Mode.Game_Camera)
+        if (Global.nMode == Global.Mode.Game || Global.nMode == Global.Mode.Game_Camera)
         {
             // When the hint for this stage is already bought, every state of the hint button shows
             // the Off sprite.

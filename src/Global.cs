@@ -14,10 +14,7 @@ public static class Global
 	public enum Mode
 	{
 		Game, MapEditor_New, MapEditor_Edit, MapEditor_Play,
-		Game_Camera, MapEditor_Edit_Camera, MapEditor_Play_Camera,
-		// Nothing sets Game_Normal, yet the level start (GameEngine.Start) tests it where the rest
-		// of the game tests Game, and tutorials need both; it is the same mode under another name.
-		Game_Normal = Game
+		Game_Camera, MapEditor_Edit_Camera, MapEditor_Play_Camera
 	}
 
 	/// <summary>Ink slots in button order (ToggleWhite, ToggleBlue, ... ToggleOrange).</summary>

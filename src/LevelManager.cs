@@ -543,7 +543,7 @@ public class LevelManager : MonoBehaviour
     private IEnumerator StartBack() {
         TweenAlpha.Begin(fade.gameObject, fadeDuration, 1f);
         yield return new WaitForSeconds(fadeDuration);
-        Global.mainState = 1;
+        Global.mainState = (int)State.GameScene;
         SceneManager.LoadScene("Main");
     }
 	
@@ -558,7 +558,7 @@ public class LevelManager : MonoBehaviour
             // Outside game mode, Back does something only from the MapEditorLevel scene.
             if(SceneManager.GetActiveScene().name == "MapEditorLevel")
             {
-                Global.mainState = 1;
+                Global.mainState = (int)State.GameScene;
                 SceneManager.LoadScene("Loading");
             }
         }

@@ -402,7 +402,7 @@ public class MainScene : MonoBehaviour
         StopCoroutine("StartCollider");
         // The update notice appears only on the first tap from the intro, and only if the player
         // has not opted out.
-        if (!Global.bDoNotAsk && mainState == 0)
+        if (!Global.bDoNotAsk && mainState == (int)State.Intro)
         {
             popupManager.UpdateNoticePopup();
         }
@@ -487,7 +487,7 @@ public class MainScene : MonoBehaviour
     {
         Global.nMode = Global.Mode.MapEditor_New;
         // Only the local field changes here; Global.mainState keeps its previous value.
-        mainState = 1;
+        mainState = (int)State.GameScene;
         Global.activeLevel = new Level_EX();
         Global.activeLevel.Init();
         Global.sCurrentFile = "None";

@@ -1250,7 +1250,7 @@ public class MapEditor : MonoBehaviour
 
     public void Exit()
     {
-        Global.mainState = 1;
+        Global.mainState = (int)State.GameScene;
         SceneManager.LoadScene("Main");
     }
     public void Save()

@@ -153,7 +153,7 @@ public class Player : MonoBehaviour {
 
         rg = GetComponent<Rigidbody2D>();		//Fox's RigidBody Local Transform	
 
-		if(Global.nMode == 0) {
+		if(Global.nMode == Global.Mode.Game) {
 			audiosource = GameObject.Find ("GameEngine").GetComponent<AudioSource>();
 		} else {
 			audiosource = GameObject.Find ("GameObject").GetComponent<AudioSource>();
@@ -937,7 +937,7 @@ public class Player : MonoBehaviour {
 
 	void PlayerStatus () {		
 		if (gameObject.layer == 10) {
-			if (Global.nMode == 0 || Global.nMode == Global.Mode.MapEditor_Play) {
+			if (Global.nMode == Global.Mode.Game || Global.nMode == Global.Mode.MapEditor_Play) {
 				if (!GameEngine.bGameStart) {			
 					rg.Sleep ();
 					transform.GetComponent<CircleCollider2D> ().enabled = false;

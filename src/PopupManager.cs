@@ -3206,7 +3206,7 @@ public class PopupManager : MonoBehaviour {
 	public void WatchAdtoStamina(GameObject pressed){
 		// The ad reward is offered only below 5 stamina. At 5 or more, NoticePopup is called with
 		// the pressed button and picks its text by that button's name.
-		if (Data.pData.GetStamina () < 5) {
+		if (Data.pData.GetStamina () < Data.staminaMax) {
 			Global.pTP_ADMOB.RewardVideoShow (1);
 		} else {
 			NoticePopup (pressed.gameObject);
@@ -3413,7 +3413,7 @@ public class PopupManager : MonoBehaviour {
                  Info.ShowAD_StaminaADButton.transform.FindChild ("img_Alarm").gameObject.SetActive (false);
                  Global.pTP_ADMOB.RequestRewardAD ();
              } else {
-                 if (Data.pData.GetStamina () >= 5) {
+                 if (Data.pData.GetStamina () >= Data.staminaMax) {
                      Info.ShowAD_ButtonText_Stamina.text = Global.Strings [0] [59];
                      Info.ShowAD_StaminaAD_Icon.SetActive (false);
                      Info.ShowAD_ButtonText_Stamina.transform.localPosition = new Vector3 (0f, 0f, 0f);
@@ -3463,7 +3463,7 @@ public class PopupManager : MonoBehaviour {
              Info.ShowAD_StaminaADButton.transform.FindChild ("img_Alarm").gameObject.SetActive (false);
              Global.pTP_ADMOB.RequestRewardAD ();
          } else {
-             if (Data.pData.GetStamina () >= 5) {
+             if (Data.pData.GetStamina () >= Data.staminaMax) {
                  Info.ShowAD_ButtonText_Stamina.text = Global.Strings [0] [59];
                  Info.ShowAD_StaminaAD_Icon.SetActive (false);
                  Info.ShowAD_ButtonText_Stamina.transform.localPosition = new Vector3 (0f, 0f, 0f);
