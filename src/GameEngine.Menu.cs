@@ -26,24 +26,24 @@ public partial class GameEngine : MonoBehaviour
 
     public void Start_CamMove()
     {
-        if (this.startCam)
+        if (startCam)
         {
             // The camera pans left by camSpeed each call until x drops below 18. Then it snaps to
             // fX_Reset, fades in the draw phase and stops.
-            if (this.Campos.x >= 18f)
+            if (Campos.x >= 18f)
             {
-                this.Campos.x -= this.camSpeed;
-                this.LevelCam.GetComponent<Transform>().position = this.Campos;
+                Campos.x -= camSpeed;
+                LevelCam.GetComponent<Transform>().position = Campos;
             }
-            else if (this.Campos.x <= 18f)
+            else if (Campos.x <= 18f)
             {
-                this.Campos.x = this.fX_Reset;
-                this.LevelCam.GetComponent<Transform>().position = this.Campos;
-                this.drawPhase.GetComponent<TweenAlpha>().from = 0f;
-                this.drawPhase.GetComponent<TweenAlpha>().to = 1f;
-                this.drawPhase.GetComponent<TweenAlpha>().ResetToBeginning();
-                this.drawPhase.GetComponent<TweenAlpha>().enabled = true;
-                this.startCam = false;
+                Campos.x = fX_Reset;
+                LevelCam.GetComponent<Transform>().position = Campos;
+                drawPhase.GetComponent<TweenAlpha>().from = 0f;
+                drawPhase.GetComponent<TweenAlpha>().to = 1f;
+                drawPhase.GetComponent<TweenAlpha>().ResetToBeginning();
+                drawPhase.GetComponent<TweenAlpha>().enabled = true;
+                startCam = false;
             }
         }
     }
@@ -62,25 +62,25 @@ public partial class GameEngine : MonoBehaviour
     {
         // Toggles between 1× and 3× speed, changing every button sprite state so hover or press
         // cannot show the old icon.
-        if (!this.bSpeed)
+        if (!bSpeed)
         {
-            this.speedButton.GetComponent<UISprite>().spriteName = "Btn_Speed_3";
-            this.speedButton.normalSprite = "Btn_Speed_3";
-            this.speedButton.hoverSprite = "Btn_Speed_3";
-            this.speedButton.pressedSprite = "Btn_Speed_3";
-            this.speedButton.disabledSprite = "Btn_Speed_3";
-            StartCoroutine(this.ChangeTimeScale(3f));
-            this.bSpeed = true;
+            speedButton.GetComponent<UISprite>().spriteName = "Btn_Speed_3";
+            speedButton.normalSprite = "Btn_Speed_3";
+            speedButton.hoverSprite = "Btn_Speed_3";
+            speedButton.pressedSprite = "Btn_Speed_3";
+            speedButton.disabledSprite = "Btn_Speed_3";
+            StartCoroutine(ChangeTimeScale(3f));
+            bSpeed = true;
         }
-        else if (this.bSpeed)
+        else if (bSpeed)
         {
-            this.speedButton.GetComponent<UISprite>().spriteName = "Btn_Speed_1";
-            this.speedButton.normalSprite = "Btn_Speed_1";
-            this.speedButton.hoverSprite = "Btn_Speed_1";
-            this.speedButton.pressedSprite = "Btn_Speed_1";
-            this.speedButton.disabledSprite = "Btn_Speed_1";
-            StartCoroutine(this.ChangeTimeScale(1f));
-            this.bSpeed = false;
+            speedButton.GetComponent<UISprite>().spriteName = "Btn_Speed_1";
+            speedButton.normalSprite = "Btn_Speed_1";
+            speedButton.hoverSprite = "Btn_Speed_1";
+            speedButton.pressedSprite = "Btn_Speed_1";
+            speedButton.disabledSprite = "Btn_Speed_1";
+            StartCoroutine(ChangeTimeScale(1f));
+            bSpeed = false;
         }
     }
 
@@ -131,55 +131,55 @@ public partial class GameEngine : MonoBehaviour
 
     public void HintPopup()
     {
-        this.bFlashHint = true;
+        bFlashHint = true;
         // Chapter and level are 1-based in Global, while the purchase record is indexed from 0.
         if (Data.pData.CheckHintPurchace(Global.selectedChapter - 1, Global.selectedLevel - 1, Global.LevelType))
         {
             // A hint already bought for this level just toggles the overlay and button sprite; no
             // item is spent.
-            if (this.bHintOn)
+            if (bHintOn)
             {
-                this.menuButtons[2].GetComponent<UIButton>().normalSprite = "Btn_LVS_Off";
-                this.menuButtons[2].GetComponent<UIButton>().disabledSprite = "Btn_LVS_Off";
-                this.menuButtons[2].GetComponent<UIButton>().hoverSprite = "Btn_LVS_Off";
-                this.menuButtons[2].GetComponent<UIButton>().pressedSprite = "Btn_LVS_Off";
-                this.menuButtons[2].GetComponent<UISprite>().spriteName = "Btn_LVS_Off";
-                this.bHintOn = false;
-                this.OnHint();
+                menuButtons[2].GetComponent<UIButton>().normalSprite = "Btn_LVS_Off";
+                menuButtons[2].GetComponent<UIButton>().disabledSprite = "Btn_LVS_Off";
+                menuButtons[2].GetComponent<UIButton>().hoverSprite = "Btn_LVS_Off";
+                menuButtons[2].GetComponent<UIButton>().pressedSprite = "Btn_LVS_Off";
+                menuButtons[2].GetComponent<UISprite>().spriteName = "Btn_LVS_Off";
+                bHintOn = false;
+                OnHint();
             }
             else
             {
-                this.menuButtons[2].GetComponent<UIButton>().normalSprite = "Btn_LVS_On";
-                this.menuButtons[2].GetComponent<UIButton>().disabledSprite = "Btn_LVS_On";
-                this.menuButtons[2].GetComponent<UIButton>().hoverSprite = "Btn_LVS_On";
-                this.menuButtons[2].GetComponent<UIButton>().pressedSprite = "Btn_LVS_On";
-                this.menuButtons[2].GetComponent<UISprite>().spriteName = "Btn_LVS_On";
-                this.bHintOn = true;
-                this.OnHint();
+                menuButtons[2].GetComponent<UIButton>().normalSprite = "Btn_LVS_On";
+                menuButtons[2].GetComponent<UIButton>().disabledSprite = "Btn_LVS_On";
+                menuButtons[2].GetComponent<UIButton>().hoverSprite = "Btn_LVS_On";
+                menuButtons[2].GetComponent<UIButton>().pressedSprite = "Btn_LVS_On";
+                menuButtons[2].GetComponent<UISprite>().spriteName = "Btn_LVS_On";
+                bHintOn = true;
+                OnHint();
             }
         }
         else if (!Global.bIsFirstHint)
         {
-            this.tutorialManager.HintTutorial();
+            tutorialManager.HintTutorial();
         }
         else
         {
-            this.menuButtons[2].transform.FindChild("Glow").gameObject.SetActive(false);
-            this.hintPopup.transform.FindChild("btn_Close").GetComponent<UIButton>().enabled = true;
-            this.hintUseButton.enabled = true;
+            menuButtons[2].transform.FindChild("Glow").gameObject.SetActive(false);
+            hintPopup.transform.FindChild("btn_Close").GetComponent<UIButton>().enabled = true;
+            hintUseButton.enabled = true;
             // Pushed onto loadedObjects so Back can pop it; drawing stays off until the stack
             // empties.
-            loadedObjects.Add(this.hintPopup);
-            this.EraseClose();
-            this.bDraw = false;
-            this.hintPopup.transform.FindChild("txt_SolutionEA").GetComponent<UILabel>().bitmapFont = Global.Fonts[Global.Language - 1];
-            this.hintPopup.transform.FindChild("txt_SolutionEA").GetComponent<UILabel>().text = Data.pData.GetItemCount(0).ToString();
-            this.hintPopup.GetComponent<TweenAlpha>().from = 0f;
-            this.hintPopup.GetComponent<TweenAlpha>().to = 1f;
-            this.hintPopup.GetComponent<TweenAlpha>().duration = 0.2f;
-            this.hintPopup.GetComponent<TweenAlpha>().ResetToBeginning();
-            this.hintPopup.GetComponent<TweenAlpha>().enabled = true;
-            this.hintPopup.SetActive(true);
+            loadedObjects.Add(hintPopup);
+            EraseClose();
+            bDraw = false;
+            hintPopup.transform.FindChild("txt_SolutionEA").GetComponent<UILabel>().bitmapFont = Global.Fonts[Global.Language - 1];
+            hintPopup.transform.FindChild("txt_SolutionEA").GetComponent<UILabel>().text = Data.pData.GetItemCount(0).ToString();
+            hintPopup.GetComponent<TweenAlpha>().from = 0f;
+            hintPopup.GetComponent<TweenAlpha>().to = 1f;
+            hintPopup.GetComponent<TweenAlpha>().duration = 0.2f;
+            hintPopup.GetComponent<TweenAlpha>().ResetToBeginning();
+            hintPopup.GetComponent<TweenAlpha>().enabled = true;
+            hintPopup.SetActive(true);
         }
     }
 
@@ -187,7 +187,7 @@ public partial class GameEngine : MonoBehaviour
     {
         // Retry mode 1 needs more than one ink and at least one drawn stroke; any other state
         // gives mode 0.
-        if (this.totalInk > 1 && GameEngine.gStrokes.Count > 0)
+        if (totalInk > 1 && GameEngine.gStrokes.Count > 0)
         {
             Global.retryMode = 1;
         }
@@ -202,15 +202,15 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     public void RetryModeFix(GameObject check)
     {
-        if (!this.bCheckedRetry)
+        if (!bCheckedRetry)
         {
-            this.bCheckedRetry = true;
+            bCheckedRetry = true;
         }
         else
         {
-            this.bCheckedRetry = false;
+            bCheckedRetry = false;
         }
-        check.SetActive(this.bCheckedRetry);
+        check.SetActive(bCheckedRetry);
     }
 
     /// <summary>
@@ -219,17 +219,17 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     public void RetryModeOnOff(GameObject check)
     {
-        if (this.selectRetry)
+        if (selectRetry)
         {
-            this.selectRetry = false;
-            this.bCheckedRetry = true;
+            selectRetry = false;
+            bCheckedRetry = true;
         }
         else
         {
-            this.selectRetry = true;
-            this.bCheckedRetry = false;
+            selectRetry = true;
+            bCheckedRetry = false;
         }
-        check.SetActive(this.selectRetry);
+        check.SetActive(selectRetry);
     }
 
     public void BGMOnOff(UIButton button)
@@ -285,9 +285,9 @@ public partial class GameEngine : MonoBehaviour
     {
         // Hint items are item index 0. The count is only compared here, and nothing is spent until
         // UseHint.
-        if (Data.pData.GetItemCount(0) >= this.hintPrice)
+        if (Data.pData.GetItemCount(0) >= hintPrice)
         {
-            this.bHintRetry = true;
+            bHintRetry = true;
             Restart_Fresh();
             // The button name tells the analytics which scene the retry came from. Any other name
             // restarts but logs nothing.
@@ -302,30 +302,30 @@ public partial class GameEngine : MonoBehaviour
         }
         else
         {
-            this.HintInfficient();
+            HintInfficient();
         }
     }
 
     public void UseHint()
     {
-        if (Data.pData.GetItemCount(0) >= this.hintPrice)
+        if (Data.pData.GetItemCount(0) >= hintPrice)
         {
-            this.bFlashHint = true;
+            bFlashHint = true;
             // This runs before the purchase below, so on the first-hint tutorial path the item is
             // still spent and the hint marked as bought.
             if (!Global.bIsFirstHint)
             {
-                this.tutorialManager.HintTutorial();
+                tutorialManager.HintTutorial();
             }
             else if (loadedObjects.Count > 0)
             {
-                this.hintUseButton.enabled = false;
-                this.Back(this.hintPopup);
-                this.bHintRetry = false;
+                hintUseButton.enabled = false;
+                Back(hintPopup);
+                bHintRetry = false;
             }
             else
             {
-                this.bHintRetry = false;
+                bHintRetry = false;
             }
             if (Global.LevelType == 0)
             {
@@ -335,17 +335,17 @@ public partial class GameEngine : MonoBehaviour
             {
                 Global.FirebaseLog("Goods", "Stage_Hint", "ChallengeChapter: " + getStageString());
             }
-            this.bDraw = true;
-            this.bHintOn = true;
-            this.failHintTextBox.gameObject.SetActive(false);
-            this.hintTextBox.gameObject.SetActive(false);
-            this.OnHint();
-            this.menuButtons[2].transform.FindChild("Glow").gameObject.SetActive(false);
-            this.menuButtons[2].GetComponent<UIButton>().normalSprite = "Btn_LVS_On";
-            this.menuButtons[2].GetComponent<UIButton>().disabledSprite = "Btn_LVS_On";
-            this.menuButtons[2].GetComponent<UIButton>().hoverSprite = "Btn_LVS_On";
-            this.menuButtons[2].GetComponent<UIButton>().pressedSprite = "Btn_LVS_On";
-            this.menuButtons[2].GetComponent<UISprite>().spriteName = "Btn_LVS_On";
+            bDraw = true;
+            bHintOn = true;
+            failHintTextBox.gameObject.SetActive(false);
+            hintTextBox.gameObject.SetActive(false);
+            OnHint();
+            menuButtons[2].transform.FindChild("Glow").gameObject.SetActive(false);
+            menuButtons[2].GetComponent<UIButton>().normalSprite = "Btn_LVS_On";
+            menuButtons[2].GetComponent<UIButton>().disabledSprite = "Btn_LVS_On";
+            menuButtons[2].GetComponent<UIButton>().hoverSprite = "Btn_LVS_On";
+            menuButtons[2].GetComponent<UIButton>().pressedSprite = "Btn_LVS_On";
+            menuButtons[2].GetComponent<UISprite>().spriteName = "Btn_LVS_On";
             // Spends one item, records the level's hint as bought, then saves. After this,
             // HintPopup only toggles the overlay for this level.
             Data.pData.UseItem(0);
@@ -354,7 +354,7 @@ public partial class GameEngine : MonoBehaviour
         }
         else
         {
-            this.HintInfficient();
+            HintInfficient();
         }
     }
 
@@ -364,41 +364,41 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     private void OnHint()
     {
-        if (this.bHintOn)
+        if (bHintOn)
         {
             if (Global.isSFX)
             {
                 Global.SFX.PlayOneShot(SoundManager.audioResource[58]);
             }
-            this.hintImage.gameObject.SetActive(true);
-            this.hintBlack.SetActive(true);
+            hintImage.gameObject.SetActive(true);
+            hintBlack.SetActive(true);
         }
         else
         {
-            this.hintImage.gameObject.SetActive(false);
-            this.hintBlack.gameObject.SetActive(false);
+            hintImage.gameObject.SetActive(false);
+            hintBlack.gameObject.SetActive(false);
         }
     }
 
     public void HintInfficient()
     {
-        this.infficientHint.transform.FindChild("txt_PopupTitle").GetComponent<UILabel>().bitmapFont = Global.Fonts[Global.Language - 1];
-        this.infficientHint.transform.FindChild("txt_Description").GetComponent<UILabel>().bitmapFont = Global.Fonts[Global.Language - 1];
-        this.infficientHint.transform.FindChild("txt_Buy").GetComponent<UILabel>().bitmapFont = Global.Fonts[Global.Language - 1];
-        this.infficientHint.transform.FindChild("txt_PopupTitle").GetComponent<UILabel>().text = Global.Strings[0][7];
-        this.infficientHint.transform.FindChild("txt_Description").GetComponent<UILabel>().text = Global.Strings[0][22];
-        this.infficientHint.transform.FindChild("txt_Buy").GetComponent<UILabel>().text = Global.Strings[0][23];
-        this.infficientHint.transform.FindChild("btn_Close").GetComponent<UIButton>().enabled = true;
+        infficientHint.transform.FindChild("txt_PopupTitle").GetComponent<UILabel>().bitmapFont = Global.Fonts[Global.Language - 1];
+        infficientHint.transform.FindChild("txt_Description").GetComponent<UILabel>().bitmapFont = Global.Fonts[Global.Language - 1];
+        infficientHint.transform.FindChild("txt_Buy").GetComponent<UILabel>().bitmapFont = Global.Fonts[Global.Language - 1];
+        infficientHint.transform.FindChild("txt_PopupTitle").GetComponent<UILabel>().text = Global.Strings[0][7];
+        infficientHint.transform.FindChild("txt_Description").GetComponent<UILabel>().text = Global.Strings[0][22];
+        infficientHint.transform.FindChild("txt_Buy").GetComponent<UILabel>().text = Global.Strings[0][23];
+        infficientHint.transform.FindChild("btn_Close").GetComponent<UIButton>().enabled = true;
         // Pushed onto the popup stack like the hint popup, so Back or BuyHint must pop it.
-        loadedObjects.Add(this.infficientHint);
-        this.EraseClose();
-        this.bDraw = false;
-        this.infficientHint.GetComponent<TweenAlpha>().from = 0f;
-        this.infficientHint.GetComponent<TweenAlpha>().to = 1f;
-        this.infficientHint.GetComponent<TweenAlpha>().duration = 0.2f;
-        this.infficientHint.GetComponent<TweenAlpha>().ResetToBeginning();
-        this.infficientHint.GetComponent<TweenAlpha>().enabled = true;
-        this.infficientHint.SetActive(true);
+        loadedObjects.Add(infficientHint);
+        EraseClose();
+        bDraw = false;
+        infficientHint.GetComponent<TweenAlpha>().from = 0f;
+        infficientHint.GetComponent<TweenAlpha>().to = 1f;
+        infficientHint.GetComponent<TweenAlpha>().duration = 0.2f;
+        infficientHint.GetComponent<TweenAlpha>().ResetToBeginning();
+        infficientHint.GetComponent<TweenAlpha>().enabled = true;
+        infficientHint.SetActive(true);
     }
 
     public void BuyHint()
@@ -406,24 +406,24 @@ public partial class GameEngine : MonoBehaviour
         // Pops this popup's entry before opening the shop, as it is hidden directly rather than
         // through Back.
         loadedObjects.RemoveAt(loadedObjects.Count - 1);
-        this.infficientHint.SetActive(false);
-        this.popupManager.Shop(1);
+        infficientHint.SetActive(false);
+        popupManager.Shop(1);
     }
 
     public void FollowFoxFire()
     {
         // The companion starts following only beyond 2 units. The Lerp factor grows with the
         // distance past that, so at 4 units it moves deltaTime × 2 of the way each frame.
-        float distance = Vector3.Distance(Fox_Fire.transform.position, @Fox.transform.position);
+        float distance = Vector3.Distance(Fox_Fire.transform.position, Fox.transform.position);
         if (distance > 2f)
         {
-            Fox_Fire.transform.position = Vector3.Lerp(Fox_Fire.transform.position, @Fox.transform.position, Time.deltaTime * (distance - 2f));
+            Fox_Fire.transform.position = Vector3.Lerp(Fox_Fire.transform.position, Fox.transform.position, Time.deltaTime * (distance - 2f));
         }
         // At zero horizontal velocity the previous facing is kept. Otherwise the sign of x scale
         // mirrors the sprite to the direction of travel.
-        if (@Fox.GetComponent<Rigidbody2D>().velocity.x != 0f)
+        if (Fox.GetComponent<Rigidbody2D>().velocity.x != 0f)
         {
-            if (@Fox.GetComponent<Rigidbody2D>().velocity.x > 0f)
+            if (Fox.GetComponent<Rigidbody2D>().velocity.x > 0f)
             {
                 Fox_Fire.transform.localScale = new Vector3(0.15f, 0.15f, 0.15f);
             }
@@ -440,7 +440,7 @@ public partial class GameEngine : MonoBehaviour
         {
             // Ink indices 0 to 5 each set one colour on the sprite, particles and child Circle.
             // Any other index keeps the current colour but still fires the Change trigger.
-            switch (this.nCurrentInk)
+            switch (nCurrentInk)
             {
                 case 0:
                     Fox_Fire.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
@@ -481,7 +481,7 @@ public partial class GameEngine : MonoBehaviour
     {
         // The ad is only offered when the player owns no hint items, has not bought this level's
         // hint, hints are allowed here, and a reward video is already loaded.
-        if (Data.pData.GetItemCount(0) == 0 && !Data.pData.CheckHintPurchace(Global.selectedChapter - 1, Global.selectedLevel - 1, Global.LevelType) && this.bHintAble && Global.pTP_ADMOB.RewardVideoIsLoaded())
+        if (Data.pData.GetItemCount(0) == 0 && !Data.pData.CheckHintPurchace(Global.selectedChapter - 1, Global.selectedLevel - 1, Global.LevelType) && bHintAble && Global.pTP_ADMOB.RewardVideoIsLoaded())
         {
             // Elapsed time since the last ad hint, in DateTime ticks (100 ns each), so
             // nHintCoolTime must be in ticks too: one minute is 600,000,000.
@@ -490,15 +490,15 @@ public partial class GameEngine : MonoBehaviour
             // hints, a bought hint or no loaded video never builds up a stack. On reaching
             // nFailCapacity with the cool-down passed, the counter resets to 0 and the count
             // starts again.
-            if (this.nFailStack >= Global.nFailCapacity && elapsedTicks >= Global.nHintCoolTime)
+            if (nFailStack >= Global.nFailCapacity && elapsedTicks >= Global.nHintCoolTime)
             {
                 PopupManager.bViewStaminaAD = true;
-                this.popupManager.HintAD();
-                this.nFailStack = 0;
+                popupManager.HintAD();
+                nFailStack = 0;
             }
             else
             {
-                this.nFailStack++;
+                nFailStack++;
             }
         }
     }
