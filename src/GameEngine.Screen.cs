@@ -226,8 +226,6 @@ using System.Runtime.Serialization.Json;
         {
             if (Global.nMode == Global.Mode.Game)
             {
-                // The saved-data key suggests a stage count, but the argument is the only thing
-                // visible here.
                 Data.SaveData("TotalStagesCleared");
 
                 // This check must run before SetLevelClear below. Once that call records the

@@ -5,11 +5,6 @@ public class UpdateNotice : MonoBehaviour {
 	public Sprite spr_Kr;
 	public Sprite spr_En;
 
-	public UpdateNotice()
-    {
-        
-    }
-
 	// Use this for initialization
 	void Start () {
 		// Language 1 selects the Korean sprite; every other value, including an unset one, falls

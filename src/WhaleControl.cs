@@ -8,11 +8,6 @@ public class WhaleControl : MonoBehaviour {
 	private AudioSource audioSource;
 	public AudioClip clip;
 
-	public WhaleControl()
-	{
-		
-	}
-
 	// Use this for initialization
 	void Start()
 	{
