@@ -592,7 +592,7 @@ public class MainScene : MonoBehaviour
         if (Global.LevelType == 0)
         {
             sb.Remove(0, sb.Length);
-            totalRating.bitmapFont = Global.Fonts[Global.Language - 1]; ;
+            totalRating.bitmapFont = Global.Fonts[Global.Language - 1];
             totalRating.text = sb.Append(Data.pData.GetTotalRating(Global.LevelType)).ToString();
             chapters[0].isEnabled = true;
             chapters[0].gameObject.transform.FindChild("img_Lock").gameObject.SetActive(false);
@@ -650,7 +650,7 @@ public class MainScene : MonoBehaviour
         else if(Global.LevelType == 1)
         {
             sb.Remove(0, sb.Length);
-            totalRating.bitmapFont = Global.Fonts[Global.Language - 1]; ;
+            totalRating.bitmapFont = Global.Fonts[Global.Language - 1];
             totalRating.text = sb.Append(Data.pData.GetTotalRating(Global.LevelType)).ToString();
             challengeChapters[0].isEnabled = true;
             challengeChapters[0].gameObject.transform.FindChild("img_Lock").gameObject.SetActive(false);

@@ -651,9 +651,9 @@ namespace Assets.Scripts
 		public bool isChapterAllClear(int chapter, int type)
 		{
 			// A chapter with no levels counts as cleared.
-			int i = GetLevelCount(chapter, type);
+			int levelCount = GetLevelCount(chapter, type);
 			bool bClear = true;
-			for (int j = 0; j < i; j++)
+			for (int j = 0; j < levelCount; j++)
 			{
 				if (type == 0)
 				{
