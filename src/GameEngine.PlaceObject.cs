@@ -27,8 +27,6 @@ public partial class GameEngine : MonoBehaviour {
 			// The orb spawns one unit left and half a unit above the player. For a player at (3,
 			// 4) it appears at (2, 4.5). Its particles start off.
 			position = new Vector3(-1, 0.5f, 0);
-			// Grass_1 through Grass_3 are only swapped by prefab; the placement and registration
-			// pattern is the same for every decoration.
 			FoxFire = Instantiate (Global.Orb, new Vector3(x,y,0) + position, Quaternion.identity) as GameObject;
 			FoxFire.GetComponent<FoxfireParticle>().ToggleParticle(false);
 			// Gravity and drag come from the active level, so Global.activeLevel must be set
@@ -194,6 +192,8 @@ public partial class GameEngine : MonoBehaviour {
 
 			//Grass decorations
 		case 23:
+			// Grass_1 through Grass_3 are only swapped by prefab; the placement and registration
+			// pattern is the same for every decoration.
 			Brick_obj = Instantiate (Global.Grass_1, new Vector3 (x, y, 0), Quaternion.Euler(0, 0, 0)) as Transform;
 			Brick_obj.name = Brick_obj.name + "_" + item ;
 			gMapObjects.Add(Brick_obj.gameObject);
